@@ -1,0 +1,52 @@
+using MT_NOTIFY;
+using System;
+using System.Windows;
+using Hardcodet.Wpf.TaskbarNotification;
+using TASK_MANAGER;
+using TASK_MANAGER.Initialization;
+
+
+namespace MT_BATCH_SYSTEM
+{
+    public partial class App : System.Windows.Application
+    {
+        /// <summary>
+        /// Set once at startup from the "NotifyIcon" resource; it is cleared to null when the
+        /// window finds a second instance running or when the exit command is read.
+        /// </summary>
+        public static TaskbarIcon notifyIcon;
+        protected override void OnStartup(StartupEventArgs e)
+        {
+            string _ERR_;
+            _ERR_ = string.Empty;
+            try { 
+            base.OnStartup(e);
+               notifyIcon = (TaskbarIcon)FindResource("NotifyIcon");
+               // Any error text reported by initialization is turned into an exception, so a
+               // failed init is discarded and startup goes on without stopping.
+               Init.InitMain(ref _ERR_);
+                if (!string.IsNullOrEmpty(_ERR_)) throw new ArgumentException(_ERR_);
+            }
+            catch (Exception)
+            {
+            }
+        }
+        protected override void OnExit(ExitEventArgs e)
+        {
+
+            System.Windows.Application.Current.MainWindow = null;
+
+            if (notifyIcon != null)
+                notifyIcon.Dispose(); //the icon would clean up automatically, but this is cleaner
+
+            base.OnExit(e);
+
+            // The exit path forces two collections plus a finalizer wait after the base exit has
+            // run.
+            GC.Collect();
+            GC.Collect();
+            GC.WaitForPendingFinalizers();
+        }
+
+    }
+}

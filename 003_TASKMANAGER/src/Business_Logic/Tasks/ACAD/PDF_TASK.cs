@@ -1,0 +1,288 @@
+#region usings
+using SCRIPT_CREATER_TOOL;
+using System;
+using System.IO;
+using System.Windows;
+using System.Windows.Threading;
+using TASK_MANAGER.Initialization;
+using TASK_MANAGER.MT_Features;
+using TASK_MANAGER.Properties;
+ 
+#endregion
+
+namespace TASK_MANAGER.Business_Logic.Tasks.ACAD
+{ 
+    public class PDF_TASK
+    {
+        #region Through Folder
+        /// <summary>
+        /// Collects the .dwg files in tsk.PATH_IN that pass tsk.FILE_FILTER and plots them to PDF.
+        /// It returns the batch result: true only when every collected file plotted. It returns
+        /// false when the folder is missing or yields no files, and also on an error, which is
+        /// reported through sEx.
+        /// </summary>
+        public static bool Through_Folder(MT_TaskBatch_ACAD tsk, MTD_START_PROGRESS start_progress,
+          MTD_STOP_PROGRESS stop_progress, Dispatcher dis_, int delta_pos,
+          string mutex_id,out string sEx)
+        {
+            bool stop = false;
+            sEx = string.Empty;
+            //---------------------------------------------- 
+            int count_errors = 0;
+            string errors = string.Empty;
+
+            try
+            {
+                //------------------------------------
+                if (string.IsNullOrEmpty(tsk.PATH_IN)) return stop;
+                // A missing or empty input path is not treated as an error: sEx stays empty and
+                // the method returns false.
+                if (!Directory.Exists(tsk.PATH_IN)) return stop;
+
+                // Only the top folder is read, with no subfolders. File order follows whatever
+                // GetFiles returns.
+                string[] Files = System.IO.Directory.GetFiles(tsk.PATH_IN);
+                if (Files == null) return stop;
+                //-------------------------------
+                MT_ListTyped<conFile> colFiles = null; colFiles = new MT_ListTyped<conFile>();
+                int file_count_for_export = 0;
+                foreach (string path_file in Files)
+                {
+                    //------- Определить расширение
+                    if (System.IO.Path.GetExtension(path_file).ToLower() != ".dwg")
+                    {
+                        continue;
+                    }
+
+                    //------- Определить имя файла
+                    string file_name_without_ext = System.IO.Path.GetFileNameWithoutExtension(path_file);
+
+                    //------- Фильтр по имени файла
+                    if (!Util.FileNameIncluded(file_name_without_ext, tsk.FILE_FILTER))
+                    {
+                        continue;
+                    }
+
+                    file_count_for_export = file_count_for_export + 1;
+                    //--- в демо версии можно обработать ограниченное колличество файлов
+                    if (!Init.IsAllow ())
+                    {
+                        // Demo cap: a file is kept only while its running count is at most
+                        // DEMO_PROCESS_FILE - 1. For example, with 5 the first 4 matching files
+                        // are collected and the rest are skipped.
+                        if (file_count_for_export > Init.DEMO_PROCESS_FILE - 1)
+                        {
+                            continue;
+                        }
+                    }
+                    //------- Запись в колекцию на обработку
+                    bool isReadOnly = false;
+                    if (isReadOnly)
+                    {
+                        count_errors = count_errors + 1;
+                        errors = errors + file_name_without_ext + ";";
+
+                    }
+                    else
+                    {
+                        conFile file = new conFile();
+                        // Files found by folder scan carry the ID "-999" and status 0. The ID is
+                        // passed on to the script creator.
+                        file.ID = "-999";
+                        file.NAME = file_name_without_ext;
+                        file.TYPE = "dwg";
+                        file.PATH = tsk.PATH_IN;
+                        file.PATH_OUT = tsk.PATH_OUT;
+                        string sTATUS_RP = "0";
+                        file.STATUS = int.Parse(sTATUS_RP);
+                        colFiles.Add(file);
+                    }
+                }
+                //---
+                if (colFiles.Count == 0) return false;
+                // The collection result becomes this method's return value. Any error text from it
+                // is rethrown so it lands in sEx below.
+                stop =PlotPDF( mutex_id, colFiles, start_progress, stop_progress, tsk, dis_, delta_pos,out sEx);
+                if (!string.IsNullOrEmpty(sEx))
+                {
+                    throw new ArgumentException(sEx);
+                }
+                // Error counts are added to the task's running totals, not overwritten, so totals
+                // build up across runs.
+                tsk.COUNT_ERRORS = tsk.COUNT_ERRORS + count_errors;
+                tsk.ERRORS = tsk.ERRORS + errors;
+            }
+            catch (Exception ex)
+            {
+                sEx = ex.Message;
+            }
+            return stop;
+        }
+        #endregion
+        #region PlotPDF_Colection
+        /// <summary>
+        /// Plots each file in turn, with a progress balloon shown through the UI dispatcher. It
+        /// returns false if any file failed. A cancel from stop_progress ends the loop early, and
+        /// the files already done are still counted.
+        /// </summary>
+        public static bool PlotPDF(string mutex_id, 
+            MT_ListTyped<conFile> colFiles
+            , MTD_START_PROGRESS start_progress
+            , MTD_STOP_PROGRESS stop_progress
+            , MT_TaskBatch_ACAD task
+            , Dispatcher dis_, int delta_pos
+                                    ,out string sEx)
+        {
+            sEx = string.Empty;
+            //-----------------------
+            bool stop = false;
+            bool resultAll= true;
+            int count_err = 0;
+            string file_errors = string.Empty;
+            int count_correct = 0;
+            try
+            {
+                if (colFiles == null) return stop;
+                if (colFiles.Count == 0) return stop;
+
+                ProgressBallon progress = null;
+
+                // The balloon is created on the UI thread. Invoke is synchronous, so progress is
+                // set before the loop reads it. The count passed is the last index, for example 9
+                // for 10 files.
+                dis_.Invoke((Action)(() => { progress = start_progress(colFiles.Count - 1, task.NAME, task.PATH_OUT, task.Image, delta_pos); }));
+                for (int i = 0; i < colFiles.Count; i++)
+                {
+                    if (Init.IsAllow() == false)
+                    {
+                        // In the demo, the index DEMO_PROCESS_FILE - 1 is not plotted. Only the
+                        // cancel state is refreshed for it.
+                        if (i == Init.DEMO_PROCESS_FILE - 1)
+                        {
+                            progress.Dispatcher.Invoke((Action)(() => { stop = stop_progress(progress); }));
+                            continue;
+                             
+                        }
+                    }
+                    // The cancel check runs before each file. Because Invoke blocks until it
+                    // finishes, stop is current when it is tested.
+                    dis_.Invoke((Action)(() => { stop = stop_progress(progress); }));
+                    if (stop)
+                    {
+                        break;
+                    }
+               
+                    bool result = PlotPDF(mutex_id, colFiles[i], task.PAGESETUP, task.LAYOUT, task.ID, task.PLOT_DEVICE, task.SHOW_CONSOLE,out sEx);
+                    // Error text from a single file means an exception, not a plain plot failure.
+                    // It aborts the whole batch, and the counters below are then not updated.
+                    if (!string.IsNullOrEmpty(sEx))
+                    {
+                        throw new ArgumentException(sEx);
+                    }
+
+                    if (result==false)
+                    {
+                        progress.Dispatcher.Invoke((Action)(() => { progress.StepAction(i); }));
+                        count_err = count_err + 1;
+                        file_errors = file_errors + colFiles[i].NAME + ";";
+                        resultAll = false;
+                    }
+                    else
+                    {
+                        count_correct = count_correct + 1;
+                    }
+                    progress.Dispatcher.Invoke((Action)(() => { progress.StepAction(i); }));
+                }
+
+                task.COUNT_ERRORS = task.COUNT_ERRORS + count_err;
+                task.ERRORS = task.ERRORS + file_errors;
+                // COUNT_CORRECT is overwritten with this run's count, while the error fields are
+                // added to the existing values.
+                task.COUNT_CORRECT = count_correct;
+            }
+            catch (Exception ex)
+            {
+                sEx = ex.Message;
+            }
+            return resultAll;
+        }
+        #endregion
+        #region PlotPDF file
+        /// <summary>
+        /// Builds a PDF script from the mt_pdf template and runs it on one drawing through the
+        /// console. It makes up to three attempts in total.
+        /// </summary>
+        public static bool PlotPDF(string mutex_id, conFile file, string
+          page_setup, string layout, string task_name, string
+          device, bool show, out string sEx)
+        {
+            sEx = string.Empty;
+            bool
+              result = false;
+
+            try
+            {
+                if (!File.Exists(file.FULL_PATH_DWG))
+                {
+                    throw new ArgumentException(file.FULL_PATH_DWG + "- does not exist on driver");
+                }
+                //---------------------------------
+                string command_file_name = mutex_id + ".bat";
+                //-----------------------------
+                AcadScriptRunner runner = new AcadScriptRunner();
+
+                //------------
+                AcadSqriptCreater create_script = new AcadSqriptCreater();
+                //--------------
+                string templace = SCRIPT_CREATER_TOOL.Resource.mt_pdf;
+                string path_scr = create_script.CreateSCRFilePDFres(file.FULL_PATH_DWG, file.ID, file.PATH_OUT,
+                  page_setup, layout, task_name, device, templace,out sEx);
+                if (!string.IsNullOrEmpty(sEx))
+                {
+                    throw new ArgumentException(sEx);
+                }
+
+                // Quoting keeps paths that contain spaces as single command-line arguments.
+                path_scr = "\"" + path_scr + "\"";
+                string path_acad = "\"" + Init.ACAD_CONSOLE + "\"";
+                string path_dwg = "\"" + file.FULL_PATH_DWG + "\"";
+                //------------------------
+                result = runner.RunAcadScript(command_file_name, path_acad,
+                  path_dwg, path_scr, show,out sEx);
+
+                if (string.IsNullOrEmpty(sEx) == false)
+                {
+                    throw new ArgumentException(sEx);
+                }
+
+                // A retry happens only after a failed run and only while the global stop flag is
+                // clear. Once stop is requested, no further attempts are made.
+                if (result == false && Main.MT_MULTI_TASKS.is_stop == false)
+                {
+                    result = runner.RunAcadScript(command_file_name, path_acad,
+                    path_dwg, path_scr, show,out sEx);
+                    if (!string.IsNullOrEmpty(sEx))
+                    {
+                        throw new ArgumentException(sEx);
+                    }
+                }
+
+                if (result == false && Main.MT_MULTI_TASKS.is_stop == false)
+                {
+                    result = runner.RunAcadScript(command_file_name, path_acad,
+                     path_dwg, path_scr, show, out sEx);
+                    if (!string.IsNullOrEmpty(sEx))
+                    {
+                        throw new ArgumentException(sEx);
+                    }
+                }
+            }
+            catch (Exception ex)
+            {
+                sEx = ex.Message;
+            }
+            return result;
+        }
+        #endregion
+    }
+}
