@@ -1,7 +1,6 @@
-using MT_NOTIFY;
 using System;
 using System.Windows;
-using Hardcodet.Wpf.TaskbarNotification;
+using H.NotifyIcon;
 using TASK_MANAGER;
 using TASK_MANAGER.Initialization;
 
@@ -22,9 +21,11 @@ namespace MT_BATCH_SYSTEM
             try { 
             base.OnStartup(e);
                notifyIcon = (TaskbarIcon)FindResource("NotifyIcon");
+               // An icon kept in resources shows in the tray only once it is created.
+               notifyIcon.ForceCreate(false);
                // Any error text reported by initialization is turned into an exception, so a
                // failed init is discarded and startup goes on without stopping.
-               Init.InitMain(ref _ERR_);
+               Init.InitMain(out _ERR_);
                 if (!string.IsNullOrEmpty(_ERR_)) throw new ArgumentException(_ERR_);
             }
             catch (Exception)

@@ -1,11 +1,13 @@
 using MT_CONTROLS.Controls.UC;
 using MT_CONTROLS.Initialization;
-using Hardcodet.Wpf.TaskbarNotification;
+using MT_CONTROLS.Controls.ItemsController;
+using H.NotifyIcon;
 using System;
 using System.Windows;
 using System.Windows.Media;
 using TASK_MANAGER;
 using TASK_MANAGER.Main;
+using Main = TASK_MANAGER.Main;
 using System.Reflection;
 using TASK_MANAGER.Business_Logic.Tasks;
 using TASK_MANAGER.Business_Logic.XML;
@@ -70,7 +72,7 @@ namespace MT_BATCH_SYSTEM
                 this.DataContext = new MainWindowViewModel(ref _ERR_);
                 if (!string.IsNullOrEmpty(_ERR_)) throw new ArgumentException(_ERR_);
                 InitControls initWind = new InitControls();
-                 ResourceDictionary res = initWind.InitWindowStyle(ref _ERR_);
+                 ResourceDictionary res = initWind.InitWindowStyle(out _ERR_);
                  if (!string.IsNullOrEmpty(_ERR_)) throw new ArgumentException(_ERR_);
                 // The style dictionary replaces the window's resources and is not merged into
                 // them, so "AcadBackground1" has to come from that dictionary.
@@ -80,7 +82,7 @@ namespace MT_BATCH_SYSTEM
 
 
               ManXml tasksXml = new ManXml();
-                tasksXml.ReadTasksXML(ref _ERR_);
+                tasksXml.ReadTasksXML(out _ERR_);
                 if (!string.IsNullOrEmpty(_ERR_))
                 {
                     // The window closes before the error is thrown; the catch at the end of this
@@ -178,23 +180,23 @@ namespace MT_BATCH_SYSTEM
                 txt = tbx.Text;
             switch (txt.ToUpper()){
                 case"PLOTTING":
-                    ShowTaskAcadPlotingControl(new ucAcadPlotting(), "New plotting task",MT_TASK_GROOP.ACAD_PLOT);
+                    ShowTaskAcadPlotingControl(new ucAcadPlotting(), "New plotting task",MT_TASK_GROOP.PLOT);
                     txtDescr.Text = "AutoCAD Plot and Publish section. Specifies whether and how drawings " +
                         "are published automatically to DWF, PDF, PLT, JPG, PNG files." +
                         "You can also control options for automatic publishing. ";
                     break;
                 case "RUN APPLICATIONS":
-                    ShowTaskAcadPlotingControl(new ucRunApplication(), "New application task", MT_TASK_GROOP.ACAD_APPLICATION);
+                    ShowTaskAcadPlotingControl(new ucRunApplication(), "New application task", MT_TASK_GROOP.ACAD_RUN_APPLIACTION);
                     txtDescr.Text = "AutoCAD Loads and Execute the specified command or function, defines which type applications" +
                         " such as AutoLISP, Visual Lisp, DOT.NET,ARX... ";
                     break;
                 case "RUN SCRIPTS":
-                    ShowTaskAcadPlotingControl(new ucAcadScript(), "New script task", MT_TASK_GROOP.ACAD_SCRIPT);
+                    ShowTaskAcadPlotingControl(new ucAcadScript(), "New script task", MT_TASK_GROOP.ACAD_RUN_SCRIPT);
                     txtDescr.Text = "AutoCAD script." +
                         "You can invoke a script(SCR) and run a script in process. Each line of a script contains a some commands or custom functions.";
                     break;
                 case "COPY FILES":
-                    ShowTaskAcadPlotingControl(new ucFilesCopy(), "New copy files task", MT_TASK_GROOP.FILES_COPY);
+                    ShowTaskAcadPlotingControl(new ucFilesCopy(), "New copy files task", MT_TASK_GROOP.FILE_SYSTEM);
                     txtDescr.Text = "Copies one or more files from one location to another.";
                     break;
 
@@ -224,22 +226,32 @@ namespace MT_BATCH_SYSTEM
 
         }
         /// <summary>
-        /// Puts an editor in the right panel. Only the plot and application editors get a Cancel
-        /// handler, so cancel does nothing for script and copy editors here.
+        /// Puts an editor in the right panel and hands its Cancel on, which brings the task grid
+        /// back.
         /// </summary>
         void ShowTaskAcadPlotingControl(System.Windows.Controls.Control control, string title, MT_TASK_GROOP tsk)
         {
             switch (tsk)
             {
-                case MT_TASK_GROOP.ACAD_PLOT:
+                case MT_TASK_GROOP.PLOT:
                     MT_CONTROLS.Controls.UC.ucAcadPlotting ucPlt = control as MT_CONTROLS.Controls.UC.ucAcadPlotting;
                     if (ucPlt != null)
                         ucPlt.clkCancel += new RoutedEventHandler(Uc__clkCancel);
                     break;
-                case MT_TASK_GROOP.ACAD_APPLICATION:
+                case MT_TASK_GROOP.ACAD_RUN_APPLIACTION:
                     MT_CONTROLS.Controls.UC.ucRunApplication  ucRunAppl = control as MT_CONTROLS.Controls.UC.ucRunApplication;
                     if (ucRunAppl != null)
                         ucRunAppl.clkCancel += new RoutedEventHandler(Uc__clkCancel);
+                    break;
+                case MT_TASK_GROOP.ACAD_RUN_SCRIPT:
+                    MT_CONTROLS.Controls.UC.ucAcadScript ucScript = control as MT_CONTROLS.Controls.UC.ucAcadScript;
+                    if (ucScript != null)
+                        ucScript.clkCancel += new RoutedEventHandler(Uc__clkCancel);
+                    break;
+                case MT_TASK_GROOP.FILE_SYSTEM:
+                    MT_CONTROLS.Controls.UC.ucFilesCopy ucCopy = control as MT_CONTROLS.Controls.UC.ucFilesCopy;
+                    if (ucCopy != null)
+                        ucCopy.clkCancel += new RoutedEventHandler(Uc__clkCancel);
                     break;
 
             }
@@ -287,29 +299,29 @@ namespace MT_BATCH_SYSTEM
             if (CurrentTask == null) return;
             switch (CurrentTask.MT_TASK_GROUP)
             {
-                case MT_TASK_GROOP.ACAD_PLOT:
+                case MT_TASK_GROOP.PLOT:
                     MT_TaskBatch_ACAD  currTaskAcad = obj as MT_TaskBatch_ACAD;
                   
-                    ShowTaskAcadPlotingControl(new ucAcadPlotting(currTaskAcad), "Edit plotting task", MT_TASK_GROOP.ACAD_PLOT);
+                    ShowTaskAcadPlotingControl(new ucAcadPlotting(currTaskAcad), "Edit plotting task", MT_TASK_GROOP.PLOT);
                     txtDescr.Text = "AutoCAD Plot and Publish section. Specifies whether and how drawings " +
                         "are published automatically to DWF, PDF, PLT, JPG, PNG files." +
                         "You can also control options for automatic publishing. ";
                     break;
-                case MT_TASK_GROOP.ACAD_APPLICATION:
+                case MT_TASK_GROOP.ACAD_RUN_APPLIACTION:
                     MT_TaskBatch_AcadApplic currTaskAcadApp = obj as MT_TaskBatch_AcadApplic;
-                    ShowTaskAcadPlotingControl(new ucRunApplication(currTaskAcadApp), "Edit acad application task", MT_TASK_GROOP.ACAD_APPLICATION);
+                    ShowTaskAcadPlotingControl(new ucRunApplication(currTaskAcadApp), "Edit acad application task", MT_TASK_GROOP.ACAD_RUN_APPLIACTION);
                     txtDescr.Text = "AutoCAD Loads and Execute the specified command or function, defines which type applications" +
                        " such as AutoLISP, Visual Lisp, DOT.NET,ARX... ";
                     break;
-                case MT_TASK_GROOP.ACAD_SCRIPT:
+                case MT_TASK_GROOP.ACAD_RUN_SCRIPT:
                     MT_TaskBatch_AcadScript currTaskAcadScr = obj as MT_TaskBatch_AcadScript;
-                    ShowTaskAcadPlotingControl(new ucAcadScript(currTaskAcadScr), "Edit acad script task", MT_TASK_GROOP.ACAD_SCRIPT);
+                    ShowTaskAcadPlotingControl(new ucAcadScript(currTaskAcadScr), "Edit acad script task", MT_TASK_GROOP.ACAD_RUN_SCRIPT);
                     txtDescr.Text = "AutoCAD script." +
                         "You can invoke a script(SCR) and run a script in process. Each line of a script contains a some commands or custom functions.";
                     break;
-                case MT_TASK_GROOP.FILES_COPY:
+                case MT_TASK_GROOP.FILE_SYSTEM:
                     MT_TaskBatch_CopyFiles currTaskCopyFils = obj as MT_TaskBatch_CopyFiles;
-                    ShowTaskAcadPlotingControl(new ucFilesCopy(currTaskCopyFils), "Edit copy files task", MT_TASK_GROOP.FILES_COPY);
+                    ShowTaskAcadPlotingControl(new ucFilesCopy(currTaskCopyFils), "Edit copy files task", MT_TASK_GROOP.FILE_SYSTEM);
                     txtDescr.Text = "Copies one or more files from one location to another.";
                     break;
 
@@ -457,7 +469,7 @@ namespace MT_BATCH_SYSTEM
                     MT_ListTyped<MT_TaskBatch> TaskCol = u.TaskCollection;
                 TaskState = MainWindow_TaskStateChanged;
                     // The dispatcher is passed so the runner can raise TaskState on the UI thread.
-                    MT_MULTI_TASKS.Main_Proccess(TaskCol, this.Dispatcher, TaskState, ref _ERR_);
+                    MT_MULTI_TASKS.Main_Proccess(TaskCol, this.Dispatcher, TaskState, out _ERR_);
                     if (!string.IsNullOrEmpty(_ERR_)) throw new ArgumentException(_ERR_);
                    
                     }
@@ -484,7 +496,7 @@ namespace MT_BATCH_SYSTEM
                 ManXml tasksXml = new ManXml();
                 // The task list is read from XML again, so states changed in memory during the run
                 // are replaced by the saved file.
-                tasksXml.ReadTasksXML(ref _ERR_);
+                tasksXml.ReadTasksXML(out _ERR_);
               
                 if (!string.IsNullOrEmpty(_ERR_))
                 {
@@ -585,28 +597,28 @@ namespace MT_BATCH_SYSTEM
                   switch (currTask.MT_TASK_GROUP)
                 {
 
-                    case MT_TASK_GROOP.ACAD_PLOT:
+                    case MT_TASK_GROOP.PLOT:
                         MT_TaskBatch_ACAD currTaskAcad = currTask as MT_TaskBatch_ACAD;
-                        ShowTaskAcadPlotingControl(new ucAcadPlotting(currTaskAcad), "Edit plotting task", MT_TASK_GROOP.ACAD_PLOT);
+                        ShowTaskAcadPlotingControl(new ucAcadPlotting(currTaskAcad), "Edit plotting task", MT_TASK_GROOP.PLOT);
                         txtDescr.Text = "AutoCAD Plot and Publish section. Specifies whether and how drawings " +
                             "are published automatically to DWF, PDF, PLT, JPG, PNG files." +
                             "You can also control options for automatic publishing. ";
                         break;
-                    case MT_TASK_GROOP.ACAD_APPLICATION:
+                    case MT_TASK_GROOP.ACAD_RUN_APPLIACTION:
                         MT_TaskBatch_AcadApplic currTaskAcadApp = currTask as MT_TaskBatch_AcadApplic;
-                        ShowTaskAcadPlotingControl(new ucRunApplication(currTaskAcadApp), "Edit acad application task", MT_TASK_GROOP.ACAD_APPLICATION);
+                        ShowTaskAcadPlotingControl(new ucRunApplication(currTaskAcadApp), "Edit acad application task", MT_TASK_GROOP.ACAD_RUN_APPLIACTION);
                         txtDescr.Text = "AutoCAD Loads and Execute the specified command or function, defines which type applications" +
                            " such as AutoLISP, Visual Lisp, DOT.NET,ARX... ";
                         break;
-                    case MT_TASK_GROOP.ACAD_SCRIPT:
+                    case MT_TASK_GROOP.ACAD_RUN_SCRIPT:
                         MT_TaskBatch_AcadScript currTaskAcadScr = currTask as MT_TaskBatch_AcadScript;
-                        ShowTaskAcadPlotingControl(new ucAcadScript(currTaskAcadScr), "Edit acad script task", MT_TASK_GROOP.ACAD_SCRIPT);
+                        ShowTaskAcadPlotingControl(new ucAcadScript(currTaskAcadScr), "Edit acad script task", MT_TASK_GROOP.ACAD_RUN_SCRIPT);
                         txtDescr.Text = "AutoCAD script." +
                             "You can invoke a script(SCR) and run a script in process. Each line of a script contains a some commands or custom functions.";
                         break;
-                    case MT_TASK_GROOP.FILES_COPY:
+                    case MT_TASK_GROOP.FILE_SYSTEM:
                         MT_TaskBatch_CopyFiles currTaskCopyFils = currTask as MT_TaskBatch_CopyFiles;
-                        ShowTaskAcadPlotingControl(new ucFilesCopy(currTaskCopyFils), "Edit copy files task", MT_TASK_GROOP.FILES_COPY);
+                        ShowTaskAcadPlotingControl(new ucFilesCopy(currTaskCopyFils), "Edit copy files task", MT_TASK_GROOP.FILE_SYSTEM);
                         txtDescr.Text = "Copies one or more files from one location to another.";
                         break;
                     default: return;

@@ -7,7 +7,7 @@ using System.Windows.Media.Imaging;
 using System.Windows.Threading;
 using System.Windows.Interop;
 using System.Windows.Media.Animation;
-using Hardcodet.Wpf.TaskbarNotification;
+using H.NotifyIcon;
 using TASK_MANAGER.Initialization;
 
 namespace TASK_MANAGER

@@ -48,5 +48,36 @@ namespace TASK_MANAGER
             if (pivotPoint < end)
                 Sorting(pivotPoint + 1, end);
         }
+
+        /// <summary>
+        /// Partitions input[beg..end] around its first item and returns the index where that item
+        /// ends up: every smaller item stands left of it, the others right. An empty or one-item
+        /// range returns beg.
+        /// </summary>
+        private int getPivotPoint(int beg, int end)
+        {
+            if (beg >= end)
+                return beg;
+
+            T pivot = input[beg];
+            int pivotPoint = beg;
+            for (int i = beg + 1; i <= end; i++)
+            {
+                if (input[i].CompareTo(pivot) < 0)
+                {
+                    pivotPoint++;
+                    Swap(pivotPoint, i);
+                }
+            }
+            Swap(beg, pivotPoint);
+            return pivotPoint;
+        }
+
+        private void Swap(int i, int j)
+        {
+            T temp = input[i];
+            input[i] = input[j];
+            input[j] = temp;
+        }
     }
 }

@@ -396,15 +396,15 @@ namespace TASK_MANAGER.Main
         /// <summary>Обработчик - Прогресс бар</summary>
         public static ProgressBallon StartProgress(int count, string task_name, string path_out, string image, int delta)
         {
-            // A new tray icon is created for each balloon. delta is the staggered delay from
-            // MakeTask.
+            // A new tray icon is created for each balloon. delta, the staggered delay from
+            // MakeTask, is not used: the tray library's balloon takes no delay.
             ProgressBallon r = null;
 
             // Запуск
             r = new ProgressBallon();
             r.BalloonText = "Custom Balloon";
-            Hardcodet.Wpf.TaskbarNotification.TaskbarIcon trayIcon = new Hardcodet.Wpf.TaskbarNotification.TaskbarIcon();
-            trayIcon.ShowCustomBalloon(r, System.Windows.Controls.Primitives.PopupAnimation.Slide, 50000000, delta);
+            H.NotifyIcon.TaskbarIcon trayIcon = new H.NotifyIcon.TaskbarIcon();
+            trayIcon.ShowCustomBalloon(r, System.Windows.Controls.Primitives.PopupAnimation.Slide, 50000000);
 
             // Инициализация
             r.InitProgress(count, task_name, path_out, image);

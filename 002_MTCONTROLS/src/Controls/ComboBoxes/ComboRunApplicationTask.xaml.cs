@@ -27,7 +27,7 @@ namespace MT_CONTROLS.Controls.ComboBoxes
         }
 
         /// <summary>
-        /// Task types other than the three file-launch tasks leave the current selection unchanged.
+        /// Task types other than LISP, NETDLL and ARX leave the current selection unchanged.
         /// </summary>
         public void SelectItem(MT_TASK t)
         {
@@ -37,17 +37,17 @@ namespace MT_CONTROLS.Controls.ComboBoxes
 
                 // Indices here must match the order of the ComboBoxItems in the XAML and the
                 // mapping in GetSelectedItem.
-                case MT_TASK.TASKEXECYTABLEFILE:
+                case MT_TASK.LISP:
                     {
                         cmbtask.SelectedIndex = 0;
                         break;
                     }
-                case MT_TASK.TASKEXECYUKSUSFILE:
+                case MT_TASK.NETDLL:
                     {
                         cmbtask.SelectedIndex = 1;
                         break;
                     }
-                case MT_TASK.TASKEXECYSMFILE:
+                case MT_TASK.ARX:
                     {
                         cmbtask.SelectedIndex = 2;
                         break;
@@ -57,28 +57,28 @@ namespace MT_CONTROLS.Controls.ComboBoxes
         }
 
         /// <summary>
-        /// Returns NONE when nothing is selected (index -1).
+        /// Returns UNDEFINED when nothing is selected (index -1).
         /// </summary>
         public MT_TASK GetSelectedItem()
         {
-            MT_TASK act = MT_TASK.NONE;
+            MT_TASK act = MT_TASK.UNDEFINED;
 
             switch (cmbtask.SelectedIndex)
             {
 
                 case 0:
                     {
-                        act = MT_TASK.TASKEXECYTABLEFILE;
+                        act = MT_TASK.LISP;
                         break;
                     }
                 case 1:
                     {
-                        act = MT_TASK.TASKEXECYUKSUSFILE;
+                        act = MT_TASK.NETDLL;
                         break;
                     }
                 case 2:
                     {
-                        act = MT_TASK.TASKEXECYSMFILE;
+                        act = MT_TASK.ARX;
                         break;
                     }
 

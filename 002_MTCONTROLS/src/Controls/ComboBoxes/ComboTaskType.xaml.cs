@@ -27,37 +27,37 @@ namespace MT_CONTROLS.Controls.ComboBoxes
         }
 
         /// <summary>
-        /// Each case must stay in step with the XAML item order: 0 Export, 1 Import, 2 Auto export,
-        /// 3 Export COGO, 4 Import COGO.
+        /// Each case must stay in step with the XAML item order: 0 DWF, 1 PDF, 2 PLT, 3 JPG,
+        /// 4 PNG.
         /// </summary>
         public void SelectItem(MT_TASK t)
         {
             switch (t)
             {
 
-                case MT_TASK.TASKAUTOEXPORT:
+                case MT_TASK.PLT:
                     {
                         cmbtask.SelectedIndex = 2;
                         break;
                     }
-                case MT_TASK.TASKEXPORT:
+                case MT_TASK.DWF_GEO:
                     {
                         cmbtask.SelectedIndex = 0;
                         break;
                     }
-                case MT_TASK.TASKIMPORT:
+                case MT_TASK.PDF:
                     {
                         cmbtask.SelectedIndex = 1;
                         break;
                     }
 
 
-                case MT_TASK.TASKEXPORTCOGO:
+                case MT_TASK.JPG:
                     {
                         cmbtask.SelectedIndex = 3;
                         break;
                     }
-                case MT_TASK.TASKIMPORTCOGO:
+                case MT_TASK.PNG:
                     {
                         cmbtask.SelectedIndex = 4;
                         break;
@@ -68,39 +68,39 @@ namespace MT_CONTROLS.Controls.ComboBoxes
 
         /// <summary>
         /// Inverse of SelectItem; any index outside 0 to 4, including -1 when nothing is selected,
-        /// yields NONE.
+        /// yields UNDEFINED.
         /// </summary>
         public MT_TASK GetSelectedItem()
         {
-            MT_TASK act = MT_TASK.NONE;
+            MT_TASK act = MT_TASK.UNDEFINED;
 
             switch (cmbtask.SelectedIndex)
             {
 
                 case 2:
                     {
-                        act = MT_TASK.TASKAUTOEXPORT;
+                        act = MT_TASK.PLT;
                         break;
                     }
                 case 0:
                     {
-                        act = MT_TASK.TASKEXPORT;
+                        act = MT_TASK.DWF_GEO;
                         break;
                     }
                 case 1:
                     {
-                        act = MT_TASK.TASKIMPORT;
+                        act = MT_TASK.PDF;
                         break;
                     }
 
                 case 3:
                     {
-                        act = MT_TASK.TASKEXPORTCOGO;
+                        act = MT_TASK.JPG;
                         break;
                     }
                 case 4:
                     {
-                        act = MT_TASK.TASKIMPORTCOGO;
+                        act = MT_TASK.PNG;
                         break;
                     }
 

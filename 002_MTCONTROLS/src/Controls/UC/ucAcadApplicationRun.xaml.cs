@@ -6,10 +6,10 @@ using System.Threading;
 using System.Windows;
 using System.Windows.Controls;
 using System.Windows.Threading;
+using MT_CONTROLS.Controls.ItemsController;
 using TASK_MANAGER;
 using TASK_MANAGER.Business_Logic.Tasks;
 using TASK_MANAGER.Business_Logic.XML;
-using TASK_MANAGER.Communications;
 using TASK_MANAGER.Initialization;
 using TASK_MANAGER.Main;
 
@@ -120,9 +120,9 @@ namespace MT_CONTROLS.Controls.UC
                 optDaily.IsChecked = false;
             }
 
-            // Any state other than PAUSED shows as "In process". This matches saving, where
-            // checked maps to IN_PROCESS and unchecked to PAUSED.
-            if (curAppTask_.TASK_STATE != MT_TASK_STATE.PAUSED)
+            // Any state other than CANCEL shows as "In process". This matches saving, where
+            // checked maps to WAITING and unchecked to CANCEL.
+            if (curAppTask_.TASK_STATE != MT_TASK_STATE.CANCEL)
             {
                 chkInprocess.IsChecked = true;
             }
@@ -171,7 +171,7 @@ namespace MT_CONTROLS.Controls.UC
             // method returns without opening a dialog, so a type must be chosen before browsing.
             switch (cmbTaskType.GetSelectedItem())
             {
-                case MT_TASK.ACAD_LSP:
+                case MT_TASK.LISP:
 
                     {
                         openFileDialog1.DefaultExt = ".lsp";
@@ -182,7 +182,7 @@ namespace MT_CONTROLS.Controls.UC
                         break;
                     }
 
-                case MT_TASK.ACAD_DOTNET:
+                case MT_TASK.NETDLL:
 
                     {
                         openFileDialog1.DefaultExt = ".dll";
@@ -191,7 +191,7 @@ namespace MT_CONTROLS.Controls.UC
                         break;
                     }
 
-                case MT_TASK.ACAD_ARX:
+                case MT_TASK.ARX:
 
                     {
                         openFileDialog1.DefaultExt = ".arx";
@@ -299,7 +299,7 @@ namespace MT_CONTROLS.Controls.UC
             // Daily checked.
             tskID.Content = string.Empty;
             txtNameTask.Text = string.Empty;
-            cmbTaskType.SelectItem(MT_TASK.undefined);
+            cmbTaskType.SelectItem(MT_TASK.UNDEFINED);
             txtPathIn.Text = string.Empty;
             txtDescr.Text = string.Empty;
             txtFileFilter.Text = string.Empty;
@@ -344,14 +344,14 @@ namespace MT_CONTROLS.Controls.UC
                 task_.TASK_TYPE = cmbTaskType.GetSelectedItem();
                 task_.DESCRIPTION = txtDescr.Text;
                 task_.FILE_FILTER = txtFileFilter.Text;
-                task_.MT_TASK_GROUP = MT_TASK_GROOP.COMMON;
+                task_.MT_TASK_GROUP = MT_TASK_GROOP.ACAD_RUN_APPLIACTION;
                 if (chkInprocess.IsChecked == true)
                 {
-                    task_.TASK_STATE = MT_TASK_STATE.IN_PROCESS;
+                    task_.TASK_STATE = MT_TASK_STATE.WAITING;
                 }
                 else
                 {
-                    task_.TASK_STATE = MT_TASK_STATE.PAUSED;
+                    task_.TASK_STATE = MT_TASK_STATE.CANCEL;
                 }
 
                 if (optDaily.IsChecked == true)
@@ -371,12 +371,12 @@ namespace MT_CONTROLS.Controls.UC
                 // The remove runs before the add, so writing the task comes after any earlier
                 // entry for it has been taken out. Either call reports failure through error_,
                 // which stops the sequence.
-                man_xml.RemoveAcadAppTaskXML(task_, ref error_);
+                man_xml.RemoveAcadAppTaskXML(task_, out error_);
                 if (!string.IsNullOrEmpty(error_))
                 {
                     throw new ArgumentException(error_);
                 }
-                man_xml.AdAcadAppTaskXML(task_, ref error_);
+                man_xml.AdAcadAppTaskXML(task_, out error_);
                 if (!string.IsNullOrEmpty(error_))
                 {
                     throw new ArgumentException(error_);
@@ -390,7 +390,7 @@ namespace MT_CONTROLS.Controls.UC
 
                 TaskState += UcAcadApplicationRun_TaskState;
                 // The task is started only after it has been written to the XML.
-                MT_MULTI_TASKS.MakeTaskSingle(task_, Dispatcher, TaskState, 0, ref error_);
+                MT_MULTI_TASKS.MakeTaskSingle(task_, Dispatcher, TaskState, 0, out error_);
                 if (!string.IsNullOrEmpty(error_))
                 {
                     throw new ArgumentException(error_);
@@ -438,14 +438,14 @@ namespace MT_CONTROLS.Controls.UC
                 task_.TASK_TYPE = cmbTaskType.GetSelectedItem();
                 task_.DESCRIPTION = txtDescr.Text;
                 task_.FILE_FILTER = txtFileFilter.Text;
-                task_.MT_TASK_GROUP = MT_TASK_GROOP.COMMON;
+                task_.MT_TASK_GROUP = MT_TASK_GROOP.ACAD_RUN_APPLIACTION;
                 if (chkInprocess.IsChecked == true)
                 {
-                    task_.TASK_STATE = MT_TASK_STATE.IN_PROCESS;
+                    task_.TASK_STATE = MT_TASK_STATE.WAITING;
                 }
                 else
                 {
-                    task_.TASK_STATE = MT_TASK_STATE.PAUSED;
+                    task_.TASK_STATE = MT_TASK_STATE.CANCEL;
                 }
 
                 if (optDaily.IsChecked == true)
@@ -460,12 +460,12 @@ namespace MT_CONTROLS.Controls.UC
                 }
                 task_.NEXT_TIME_ACTION = mt_timer.GetTime();
                 ManXml man_xml = new ManXml();
-                man_xml.RemoveAcadAppTaskXML(task_, ref error_);
+                man_xml.RemoveAcadAppTaskXML(task_, out error_);
                 if (!string.IsNullOrEmpty(error_))
                 {
                     throw new ArgumentException(error_);
                 }
-                man_xml.AdAcadAppTaskXML(task_, ref error_);
+                man_xml.AdAcadAppTaskXML(task_, out error_);
                 if (!string.IsNullOrEmpty(error_))
                 {
                     throw new ArgumentException(error_);
@@ -521,7 +521,7 @@ namespace MT_CONTROLS.Controls.UC
                 task_.PATH_IN = txtPathIn.Text;
                 task_.DESCRIPTION = txtDescr.Text;
                 task_.FILE_FILTER = txtFileFilter.Text;
-                task_.MT_TASK_GROUP = MT_TASK_GROOP.COMMON;
+                task_.MT_TASK_GROUP = MT_TASK_GROOP.ACAD_RUN_APPLIACTION;
 
                 if (optDaily.IsChecked == true)
                 {
@@ -535,7 +535,7 @@ namespace MT_CONTROLS.Controls.UC
                 }
                 task_.NEXT_TIME_ACTION = mt_timer.GetTime();
                 ManXml man_xml = new ManXml();
-                man_xml.AdAcadAppTaskXML(task_, ref error_);
+                man_xml.RemoveAcadAppTaskXML(task_, out error_);
                 if (!string.IsNullOrEmpty(error_))
                 {
                     throw new ArgumentException(error_);

@@ -6,6 +6,7 @@ using System.Threading.Tasks;
 using System.Windows;
 using System.Windows.Controls;
 using System.Windows.Documents;
+using MT_CONTROLS.Controls.ItemsController;
 using TASK_MANAGER;
 using MT_CONTROLS.Controls.UC;
 using TASK_MANAGER.Initialization;
@@ -126,16 +127,16 @@ namespace MT_CONTROLS.Controls.UC
             {
                 this.optDaily.IsChecked = false;
             }
-            // Every state other than NO shows as checked, and saving writes back only BATCH or NO,
-            // so any other stored state becomes BATCH on the next save.
-            if (this.curPublishTask_.TASK_STATE != MT_TASK_STATE.NO) this.chkInprocess.IsChecked = true;
+            // Every state other than CANCEL shows as checked, and saving writes back only WAITING or
+            // CANCEL, so any other stored state becomes WAITING on the next save.
+            if (this.curPublishTask_.TASK_STATE != MT_TASK_STATE.CANCEL) this.chkInprocess.IsChecked = true;
             else this.chkInprocess.IsChecked = false;
             if (this.curPublishTask_.Has3DDWF == 1) this.chk3d.IsChecked = true;
             else this.chk3d.IsChecked = false;
         }
 
         /// <summary>
-        /// Only MULTILIST allows 3D DWF; for every other type the box is also cleared so Has3DDWF
+        /// Only DWF_GEO allows 3D DWF; for every other type the box is also cleared so Has3DDWF
         /// is saved as 0.
         /// </summary>
         private void cmbTaskType_cmbSelectionChanged(object sender, EventArgs e)
@@ -144,7 +145,7 @@ namespace MT_CONTROLS.Controls.UC
             MT_TASK taks_ = this.cmbTaskType.GetSelectedItem();
             switch (taks_)
             {
-                case MT_TASK.MULTILIST:
+                case MT_TASK.DWF_GEO:
                     this.chk3d.IsEnabled = true;
                     break;
                 default:
@@ -284,7 +285,7 @@ namespace MT_CONTROLS.Controls.UC
             this.txtNameTask.Text = string.Empty;
             this.txtPagesetup.Text = string.Empty;
             this.txtLayout.Text = "Model";
-            this.cmbTaskType.SelectItem(MT_TASK.DWF_TO_PDF);
+            this.cmbTaskType.SelectItem(MT_TASK.PDF);
             this.txtPathIn.Text = string.Empty;
             this.txtPathOut.Text = string.Empty;
             this.txtDescr.Text = string.Empty;
@@ -328,14 +329,14 @@ namespace MT_CONTROLS.Controls.UC
                 task_.TASK_TYPE = cmbTaskType.GetSelectedItem();
                 task_.DESCRIPTION = txtDescr.Text.ToString();
                 task_.FILE_FILTER = txtFileFilter.Text.ToString();
-                task_.MT_TASK_GROUP = MT_TASK_GROOP.AUTOCAD;
+                task_.MT_TASK_GROUP = MT_TASK_GROOP.PLOT;
                 if (this.chkInprocess.IsChecked == true)
                 {
-                    task_.TASK_STATE = MT_TASK_STATE.BATCH;
+                    task_.TASK_STATE = MT_TASK_STATE.WAITING;
                 }
                 else
                 {
-                    task_.TASK_STATE = MT_TASK_STATE.NO;
+                    task_.TASK_STATE = MT_TASK_STATE.CANCEL;
                 }
                 if (this.optDaily.IsChecked == true)
                 {
@@ -353,12 +354,12 @@ namespace MT_CONTROLS.Controls.UC
                 // The stored entry is removed before the new one is added. MSG is checked after
                 // each step, so a failed removal never reaches the add and a failed add never
                 // reaches the reload.
-                xml_.RemoveAcadPlotTaskXML(task_, ref MSG);
+                xml_.RemoveAcadPlotTaskXML(task_, out MSG);
                 if (!string.IsNullOrEmpty(MSG))
                 {
                     throw new ArgumentException(MSG);
                 }
-                xml_.AdAcadPlotTaskXML(task_, ref MSG);
+                xml_.AdAcadPlotTaskXML(task_, out MSG);
                 if (!string.IsNullOrEmpty(MSG))
                 {
                     throw new ArgumentException(MSG);
@@ -371,7 +372,7 @@ namespace MT_CONTROLS.Controls.UC
                     throw new ArgumentException(MSG);
                 }
                 TaskState += new MTD_TASK_STATE(UcAcadPlotting_TaskState);
-                Main.MT_MULTI_TASKS.MakeTaskSingle(task_, this.Dispatcher, TaskState, 0, ref MSG);
+                Main.MT_MULTI_TASKS.MakeTaskSingle(task_, this.Dispatcher, TaskState, 0, out MSG);
                 if (!string.IsNullOrEmpty(MSG))
                 {
                     throw new ArgumentException(MSG);
@@ -421,14 +422,14 @@ namespace MT_CONTROLS.Controls.UC
                 task_.PLOT_DEVICE = this.txtDeviceTaskt.Text.ToString();
                 task_.DESCRIPTION = txtDescr.Text.ToString();
                 task_.FILE_FILTER = txtFileFilter.Text.ToString();
-                task_.MT_TASK_GROUP = MT_TASK_GROOP.AUTOCAD;
+                task_.MT_TASK_GROUP = MT_TASK_GROOP.PLOT;
                 if (this.chkInprocess.IsChecked == true)
                 {
-                    task_.TASK_STATE = MT_TASK_STATE.BATCH;
+                    task_.TASK_STATE = MT_TASK_STATE.WAITING;
                 }
                 else
                 {
-                    task_.TASK_STATE = MT_TASK_STATE.NO;
+                    task_.TASK_STATE = MT_TASK_STATE.CANCEL;
                 }
                 if (this.optDaily.IsChecked == true)
                 {
@@ -442,12 +443,12 @@ namespace MT_CONTROLS.Controls.UC
                 }
                 task_.NEXT_TIME_ACTION = mt_timer.GetTime();
                 ManXml xml_ = new ManXml();
-                xml_.RemoveAcadPlotTaskXML(task_, ref MSG);
+                xml_.RemoveAcadPlotTaskXML(task_, out MSG);
                 if (!string.IsNullOrEmpty(MSG))
                 {
                     throw new ArgumentException(MSG);
                 }
-                xml_.AdAcadPlotTaskXML(task_, ref MSG);
+                xml_.AdAcadPlotTaskXML(task_, out MSG);
                 if (!string.IsNullOrEmpty(MSG))
                 {
                     throw new ArgumentException(MSG);
@@ -500,7 +501,7 @@ namespace MT_CONTROLS.Controls.UC
                 task_.PLOT_DEVICE = this.txtDeviceTaskt.Text.ToString();
                 task_.DESCRIPTION = txtDescr.Text.ToString();
                 task_.FILE_FILTER = this.txtFileFilter.Text.ToString();
-                task_.MT_TASK_GROUP = MT_TASK_GROOP.AUTOCAD;
+                task_.MT_TASK_GROUP = MT_TASK_GROOP.PLOT;
                 if (this.optDaily.IsChecked == true)
                 {
                     task_.DAILY = true;
@@ -513,7 +514,7 @@ namespace MT_CONTROLS.Controls.UC
                 }
                 task_.NEXT_TIME_ACTION = mt_timer.GetTime();
                 ManXml xml_ = new ManXml();
-                xml_.RemoveAcadPlotTaskXML(task_, ref MSG);
+                xml_.RemoveAcadPlotTaskXML(task_, out MSG);
                 if (!string.IsNullOrEmpty(MSG))
                 {
                     throw new ArgumentException(MSG);

@@ -10,14 +10,12 @@ using System.Windows.Controls;
 using System.Windows.Documents;
 using System.Windows.Shapes;
 using System.Windows.Threading;
+using MT_CONTROLS.Controls.ItemsController;
 using TASK_MANAGER;
-using TASK_MANAGER.Business_Logic.Archive;
-using TASK_MANAGER.Business_Logic.Files;
 using TASK_MANAGER.Business_Logic.Tasks;
 using TASK_MANAGER.Business_Logic.XML;
 using TASK_MANAGER.Initialization;
 using TASK_MANAGER.Main;
-using TASK_MANAGER.Options;
 
 
 namespace MT_CONTROLS.Controls.UC
@@ -110,9 +108,9 @@ namespace MT_CONTROLS.Controls.UC
             else {
                 optDaily.IsChecked = false ;
             }
-            // Any state except STATE_DISABLE shows as enabled. Saving then writes STATE_READY
-            // back, so any other state is replaced by ready.
-            if (curScriptTask_.TASK_STATE != MT_TASK_STATE.STATE_DISABLE)
+            // Any state except CANCEL shows as enabled. Saving then writes WAITING back, so any
+            // other state is replaced by waiting.
+            if (curScriptTask_.TASK_STATE != MT_TASK_STATE.CANCEL)
             {
                 chkInprocess.IsChecked = true;
             }
@@ -251,21 +249,21 @@ namespace MT_CONTROLS.Controls.UC
                     Guid newGuid = Guid.NewGuid();
                     tskID.Content = newGuid.ToString();
                 }
-                task.TASK_TYPE      = MT_TASK.DocsAcadScript;
+                task.TASK_TYPE      = MT_TASK.SCR;
                 task.ID             = tskID.Content.ToString();
                 task.NAME           = txtNameTask.Text;
                 task.SCRIPT_PATH    = txtScriptPath.Text;
                 task.PATH_IN        = txtPathIn.Text;
                 task.DESCRIPTION    = txtDescr.Text;
                 task.FILE_FILTER    = txtFileFilter.Text;
-                task.MT_TASK_GROUP  = MT_TASK_GROOP.Import;
+                task.MT_TASK_GROUP  = MT_TASK_GROOP.ACAD_RUN_SCRIPT;
                 if (chkInprocess.IsChecked == true)
                 {
-                    task.TASK_STATE     = MT_TASK_STATE.STATE_READY;
+                    task.TASK_STATE     = MT_TASK_STATE.WAITING;
                 }
                 else
                 {
-                    task.TASK_STATE     = MT_TASK_STATE.STATE_DISABLE;
+                    task.TASK_STATE     = MT_TASK_STATE.CANCEL;
                 }
                 if (optDaily.IsChecked == true)
                 {
@@ -284,10 +282,10 @@ namespace MT_CONTROLS.Controls.UC
                 // written.
                 ManXml mxml = new ManXml();
                 //remove if exist same
-                mxml.RemoveAcadScriptTaskXML(task, ref mess);
+                mxml.RemoveAcadScriptTaskXML(task, out mess);
                 if (!string.IsNullOrEmpty(mess)) throw new ArgumentException(mess);
                 //new
-                mxml.AdAcadScriptTaskXML(task, ref mess);
+                mxml.AdAcadScriptTaskXML(task, out mess);
                 if (!string.IsNullOrEmpty(mess)) throw new ArgumentException(mess);
                 //get all list from xml
                 DataContext = new MainWindowViewModel(ref mess);
@@ -295,7 +293,7 @@ namespace MT_CONTROLS.Controls.UC
                 // The handler must be attached before the call, because the event's delegate value
                 // is read when it is passed as an argument.
                 TaskState += UcAcadApplicationRun_TaskState;
-                MT_MULTI_TASKS.MakeTaskSingle(task, this.Dispatcher,TaskState, 0, ref mess);
+                MT_MULTI_TASKS.MakeTaskSingle(task, this.Dispatcher,TaskState, 0, out mess);
                 if (!string.IsNullOrEmpty(mess)) throw new ArgumentException(mess);
             }
             catch (Exception ex)
@@ -326,21 +324,21 @@ namespace MT_CONTROLS.Controls.UC
                     Guid newGuid = Guid.NewGuid();
                     tskID.Content = newGuid.ToString();
                 }
-                task.TASK_TYPE      = MT_TASK.DocsAcadScript;
+                task.TASK_TYPE      = MT_TASK.SCR;
                 task.ID             = tskID.Content.ToString();
                 task.NAME           = txtNameTask.Text;
                 task.SCRIPT_PATH    = txtScriptPath.Text;
                 task.PATH_IN        = txtPathIn.Text;
                 task.DESCRIPTION    = txtDescr.Text;
                 task.FILE_FILTER    = txtFileFilter.Text;
-                task.MT_TASK_GROUP  = MT_TASK_GROOP.Import;
+                task.MT_TASK_GROUP  = MT_TASK_GROOP.ACAD_RUN_SCRIPT;
                 if (chkInprocess.IsChecked == true)
                 {
-                    task.TASK_STATE         = MT_TASK_STATE.STATE_READY;
+                    task.TASK_STATE         = MT_TASK_STATE.WAITING;
                 }
                 else
                 {
-                    task.TASK_STATE         = MT_TASK_STATE.STATE_DISABLE;
+                    task.TASK_STATE         = MT_TASK_STATE.CANCEL;
                 }
                 if (optDaily.IsChecked == true)
                 {
@@ -355,10 +353,10 @@ namespace MT_CONTROLS.Controls.UC
                 task.NEXT_TIME_ACTION       = mt_timer.GetTime();
                 ManXml mxml                 = new ManXml();
                 //remove if exist same
-                mxml.RemoveAcadScriptTaskXML(task, ref mess);
+                mxml.RemoveAcadScriptTaskXML(task, out mess);
                 if (!string.IsNullOrEmpty(mess)) throw new ArgumentException(mess);
                 //new
-                mxml.AdAcadScriptTaskXML(task, ref mess);
+                mxml.AdAcadScriptTaskXML(task, out mess);
                 if (!string.IsNullOrEmpty(mess)) throw new ArgumentException(mess);
                 //get all list from xml
                 DataContext = new MainWindowViewModel(ref mess);
@@ -395,10 +393,10 @@ namespace MT_CONTROLS.Controls.UC
                 task.NAME                       = txtNameTask.Text;
                 task.SCRIPT_PATH                = txtScriptPath.Text;
                 task.PATH_IN                    = txtPathIn.Text;
-                task.TASK_TYPE                  = MT_TASK.DocsAcadScript;
+                task.TASK_TYPE                  = MT_TASK.SCR;
                 task.DESCRIPTION                = txtDescr.Text;
                 task.FILE_FILTER                = txtFileFilter.Text;
-                task.MT_TASK_GROUP              = MT_TASK_GROOP.Import;
+                task.MT_TASK_GROUP              = MT_TASK_GROOP.ACAD_RUN_SCRIPT;
                 if (optDaily.IsChecked == true)
                 {
                     task.DAILY = true;
@@ -412,7 +410,7 @@ namespace MT_CONTROLS.Controls.UC
                 task.NEXT_TIME_ACTION = mt_timer.GetTime();
                 ManXml mxml         = new ManXml();
                 //remove task from configuration file
-                mxml.RemoveAcadScriptTaskXML(task, ref mess);
+                mxml.RemoveAcadScriptTaskXML(task, out mess);
                 if (!string.IsNullOrEmpty(mess)) throw new ArgumentException(mess);
                 //get all list from xml
                 DataContext = new MainWindowViewModel(ref mess);

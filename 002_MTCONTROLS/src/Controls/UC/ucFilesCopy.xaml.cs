@@ -6,9 +6,9 @@ using System.Windows.Controls;
 using System.Threading;
 using System.Windows.Forms;
 using System.Xml.Serialization;
+using MT_CONTROLS.Controls.ItemsController;
 using TASK_MANAGER;
 using TASK_MANAGER.Business_Logic.Tasks;
-using TASK_MANAGER.Business_Logic.AcadInteraction;
 using TASK_MANAGER.Business_Logic.XML;
 using TASK_MANAGER.Initialization;
 using TASK_MANAGER.Main;
@@ -113,9 +113,9 @@ namespace MT_CONTROLS.Controls.UC
                 optDaily.IsChecked = false;
             }
 
-            // Every state except TS_DISABLE shows as enabled. Save maps a checked box back to
-            // TS_PENDING, so re-saving moves a task in any other state to pending.
-            if (curCopyTask_.TASK_STATE != MT_TASK_STATE.TS_DISABLE)
+            // Every state except CANCEL shows as enabled. Save maps a checked box back to
+            // WAITING, so re-saving moves a task in any other state to waiting.
+            if (curCopyTask_.TASK_STATE != MT_TASK_STATE.CANCEL)
             {
                 chkInprocess.IsChecked = true;
             }
@@ -127,7 +127,7 @@ namespace MT_CONTROLS.Controls.UC
 
         private void cmbTaskType_cmbSelectionChanged(object sender, EventArgs e)
         {
-            MT_TASK selTask = MT_TASK.TASK_CREATE_FILES_COPY;
+            MT_TASK selTask = MT_TASK.COPY_FILES;
         }
 
         private void btnPathIn_Click(object sender, RoutedEventArgs e)
@@ -254,19 +254,19 @@ namespace MT_CONTROLS.Controls.UC
                 curCopyTask.NAME = txtNameTask.Text;
                 curCopyTask.PATH_IN = txtPathIn.Text;
                 curCopyTask.PATH_OUT = txtPathOut.Text;
-                curCopyTask.TASK_TYPE = MT_TASK.TASK_CREATE_FILES_COPY;
+                curCopyTask.TASK_TYPE = MT_TASK.COPY_FILES;
                 curCopyTask.DESCRIPTION = txtDescr.Text;
                 curCopyTask.FILE_FILTER = txtFileFilter.Text;
-                curCopyTask.MT_TASK_GROUP = MT_TASK_GROOP.TG_COPIER;
+                curCopyTask.MT_TASK_GROUP = MT_TASK_GROOP.FILE_SYSTEM;
 
                 // IsChecked is bool?, so "== true" treats an indeterminate null as disabled.
                 if (chkInprocess.IsChecked == true)
                 {
-                    curCopyTask.TASK_STATE = MT_TASK_STATE.TS_PENDING;
+                    curCopyTask.TASK_STATE = MT_TASK_STATE.WAITING;
                 }
                 else
                 {
-                    curCopyTask.TASK_STATE = MT_TASK_STATE.TS_DISABLE;
+                    curCopyTask.TASK_STATE = MT_TASK_STATE.CANCEL;
                 }
 
                 if (optDaily.IsChecked == true)
@@ -291,7 +291,7 @@ namespace MT_CONTROLS.Controls.UC
 
                 // The remove runs before the add so that running an edited task replaces its
                 // stored entry rather than storing it twice.
-                newXML.RemoveCopyFilesTaskXML(curCopyTask, ref errorResult);
+                newXML.RemoveCopyFilesTaskXML(curCopyTask, out errorResult);
 
                 // Each XML call reports failure through errorResult instead of throwing. A
                 // non-empty value is turned into an exception so the later steps are skipped and
@@ -301,7 +301,7 @@ namespace MT_CONTROLS.Controls.UC
                     throw new ArgumentException(errorResult);
                 }
 
-                newXML.AddCopyFilesTaskXML(curCopyTask, ref errorResult);
+                newXML.AddCopyFilesTaskXML(curCopyTask, out errorResult);
 
                 if (!string.IsNullOrEmpty(errorResult))
                 {
@@ -321,7 +321,7 @@ namespace MT_CONTROLS.Controls.UC
                 TaskState += UcAcadPlotting_TaskState;
 
                 // send to creator
-                TASK_MANAGER.Main.MT_MULTI_TASKS.MakeTaskSingle(curCopyTask, this.Dispatcher, TaskState, 0, ref errorResult);
+                TASK_MANAGER.Main.MT_MULTI_TASKS.MakeTaskSingle(curCopyTask, this.Dispatcher, TaskState, 0, out errorResult);
 
                 if (!string.IsNullOrEmpty(errorResult))
                 {
@@ -365,18 +365,18 @@ namespace MT_CONTROLS.Controls.UC
                 curCopyTask.NAME = txtNameTask.Text;
                 curCopyTask.PATH_IN = txtPathIn.Text;
                 curCopyTask.PATH_OUT = txtPathOut.Text;
-                curCopyTask.TASK_TYPE = MT_TASK.TASK_CREATE_FILES_COPY;
+                curCopyTask.TASK_TYPE = MT_TASK.COPY_FILES;
                 curCopyTask.DESCRIPTION = txtDescr.Text;
                 curCopyTask.FILE_FILTER = txtFileFilter.Text;
-                curCopyTask.MT_TASK_GROUP = MT_TASK_GROOP.TG_COPIER;
+                curCopyTask.MT_TASK_GROUP = MT_TASK_GROOP.FILE_SYSTEM;
 
                 if (chkInprocess.IsChecked == true)
                 {
-                    curCopyTask.TASK_STATE = MT_TASK_STATE.TS_PENDING;
+                    curCopyTask.TASK_STATE = MT_TASK_STATE.WAITING;
                 }
                 else
                 {
-                    curCopyTask.TASK_STATE = MT_TASK_STATE.TS_DISABLE;
+                    curCopyTask.TASK_STATE = MT_TASK_STATE.CANCEL;
                 }
 
                 if (optDaily.IsChecked == true)
@@ -397,14 +397,14 @@ namespace MT_CONTROLS.Controls.UC
 
                 // The remove runs before the add, so a save replaces the stored entry for this ID.
                 // Because the add follows the remove, a failing add can leave the task removed.
-                newXML.RemoveCopyFilesTaskXML(curCopyTask, ref errorResult);
+                newXML.RemoveCopyFilesTaskXML(curCopyTask, out errorResult);
 
                 if (!string.IsNullOrEmpty(errorResult))
                 {
                     throw new ArgumentException(errorResult);
                 }
 
-                newXML.AddCopyFilesTaskXML(curCopyTask, ref errorResult);
+                newXML.AddCopyFilesTaskXML(curCopyTask, out errorResult);
 
                 if (!string.IsNullOrEmpty(errorResult))
                 {
@@ -453,7 +453,7 @@ namespace MT_CONTROLS.Controls.UC
 
                 MT_TaskBatch_CopyFiles curCopyTask = new MT_TaskBatch_CopyFiles();
 
-                curCopyTask.TASK_TYPE = MT_TASK.TASK_CREATE_FILES_COPY;
+                curCopyTask.TASK_TYPE = MT_TASK.COPY_FILES;
 
                 // common information
                 curCopyTask.ID = tskID.Content.ToString();
@@ -463,7 +463,7 @@ namespace MT_CONTROLS.Controls.UC
                 curCopyTask.DESCRIPTION = txtDescr.Text;
                 curCopyTask.FILE_FILTER = txtFileFilter.Text;
 
-                curCopyTask.MT_TASK_GROUP = MT_TASK_GROOP.TG_COPIER;
+                curCopyTask.MT_TASK_GROUP = MT_TASK_GROOP.FILE_SYSTEM;
 
                 if (optDaily.IsChecked == true)
                 {
@@ -480,7 +480,7 @@ namespace MT_CONTROLS.Controls.UC
                 // insert information in tasks
                 ManXml newXML = new ManXml();
 
-                newXML.RemoveCopyFilesTaskXML(curCopyTask, ref errorResult);
+                newXML.RemoveCopyFilesTaskXML(curCopyTask, out errorResult);
 
                 if (!string.IsNullOrEmpty(errorResult))
                 {

@@ -68,7 +68,7 @@ namespace MT_CONTROLS.Controls.UC
                 ManXml man_xml = new ManXml();
                 // The globals above are already changed in memory, even if writing the settings
                 // file reports an error.
-                man_xml.UpdtaeSettingsXML(ref error_);
+                man_xml.UpdtaeSettingsXML(out error_);
                 if (!string.IsNullOrEmpty(error_))
                 {
                     throw new ArgumentException(error_);

@@ -189,18 +189,18 @@ namespace TASK_MANAGER.Business_Logic.XML
                             NAME = task.Element("NAME").Value.ToString(),
                             PAGESETUP = task.Element("PAGESETUP").Value.ToString(),
                             LAYOUT = task.Element("LAYOUT").Value.ToString(),
-                            TASK_TYPE = Util.IsNumeric(task.Element("TASK_TYPE").Value.ToString()) ? (MT_TASK)Enum.Parse(typeof(MT_TASK), task.Element("TASK_TYPE").Value.ToString()) : MT_TASK.None,
+                            TASK_TYPE = Util.IsNumeric(task.Element("TASK_TYPE").Value.ToString()) ? (MT_TASK)Enum.Parse(typeof(MT_TASK), task.Element("TASK_TYPE").Value.ToString()) : MT_TASK.UNDEFINED,
                             PATH_IN = task.Element("PATH_IN").Value.ToString(),
                             PATH_OUT = task.Element("PATH_OUT").Value.ToString(),
                             NEXT_TIME_ACTION = DateTime.ParseExact(task.Element("TIME").Value.ToString(), "yyyy-MM-dd HH:mm:ss,fff", CultureInfo.InvariantCulture),
-                            TASK_STATE = Util.IsNumeric(task.Element("STATE").Value.ToString()) ? (MT_TASK_STATE)Enum.Parse(typeof(MT_TASK_STATE), task.Element("STATE").Value.ToString()) : MT_TASK_STATE.DISABLED,
+                            TASK_STATE = Util.IsNumeric(task.Element("STATE").Value.ToString()) ? (MT_TASK_STATE)Enum.Parse(typeof(MT_TASK_STATE), task.Element("STATE").Value.ToString()) : MT_TASK_STATE.CANCEL,
                             DAILY = task.Element("DAILY").Value.ToString() == "1" ? true : false,
                             WEEKLY = task.Element("WEEKLY").Value.ToString() == "1" ? true : false,
                             Has3DDWF = task.Element("THREED").Value.ToString() == "1" ? 1 : 0,
                             PLOT_DEVICE = task.Element("DEVICE").Value.ToString(),
                             DESCRIPTION = task.Element("DESCRIPTION").Value.ToString(),
                             FILE_FILTER = task.Element("FILTER").Value.ToString(),
-                            MT_TASK_GROUP = Util.IsNumeric(task.Element("TASK_GROOP").Value.ToString()) ? (MT_TASK_GROOP)Enum.Parse(typeof(MT_TASK_GROOP), task.Element("TASK_GROOP").Value.ToString()) : MT_TASK_GROOP.SYSTEM
+                            MT_TASK_GROUP = Util.IsNumeric(task.Element("TASK_GROOP").Value.ToString()) ? (MT_TASK_GROOP)Enum.Parse(typeof(MT_TASK_GROOP), task.Element("TASK_GROOP").Value.ToString()) : MT_TASK_GROOP.UNDEFINED
 
                         };
 
@@ -373,16 +373,16 @@ namespace TASK_MANAGER.Business_Logic.XML
                             {
                                 ID = task.Element("ID").Value.ToString(),
                                 NAME = task.Element("NAME").Value.ToString(),
-                                TASK_TYPE = Util.IsNumeric(task.Element("TASK_TYPE").Value.ToString()) ? (MT_TASK)Enum.Parse(typeof(MT_TASK), task.Element("TASK_TYPE").Value.ToString()) : MT_TASK.None,
+                                TASK_TYPE = Util.IsNumeric(task.Element("TASK_TYPE").Value.ToString()) ? (MT_TASK)Enum.Parse(typeof(MT_TASK), task.Element("TASK_TYPE").Value.ToString()) : MT_TASK.UNDEFINED,
                                 PATH_IN = task.Element("PATH_IN").Value.ToString(),
                                 PATH_OUT = task.Element("PATH_OUT").Value.ToString(),
                                 NEXT_TIME_ACTION = DateTime.ParseExact(task.Element("TIME").Value.ToString(), "yyyy-MM-dd HH:mm:ss,fff", CultureInfo.InvariantCulture),
-                                TASK_STATE = Util.IsNumeric(task.Element("STATE").Value.ToString()) ? (MT_TASK_STATE)Enum.Parse(typeof(MT_TASK_STATE), task.Element("STATE").Value.ToString()) : MT_TASK_STATE.DISABLED,
+                                TASK_STATE = Util.IsNumeric(task.Element("STATE").Value.ToString()) ? (MT_TASK_STATE)Enum.Parse(typeof(MT_TASK_STATE), task.Element("STATE").Value.ToString()) : MT_TASK_STATE.CANCEL,
                                 DAILY = task.Element("DAILY").Value.ToString() == "1" ? true : false,
                                 WEEKLY = task.Element("WEEKLY").Value.ToString() == "1" ? true : false,
                                 DESCRIPTION = task.Element("DESCRIPTION").Value.ToString(),
                                 FILE_FILTER = task.Element("FILTER").Value.ToString(),
-                                MT_TASK_GROUP = Util.IsNumeric(task.Element("TASK_GROOP").Value.ToString()) ? (MT_TASK_GROOP)Enum.Parse(typeof(MT_TASK_GROOP), task.Element("TASK_GROOP").Value.ToString()) : MT_TASK_GROOP.SYSTEM,
+                                MT_TASK_GROUP = Util.IsNumeric(task.Element("TASK_GROOP").Value.ToString()) ? (MT_TASK_GROOP)Enum.Parse(typeof(MT_TASK_GROOP), task.Element("TASK_GROOP").Value.ToString()) : MT_TASK_GROOP.UNDEFINED,
                                 COMMAND = task.Element("COMMAND").Value.ToString(),
                                 PATH_APPLICATION = task.Element("PATH_APPLICATION").Value.ToString()
 
@@ -537,16 +537,16 @@ namespace TASK_MANAGER.Business_Logic.XML
                             {
                                 ID = task.Element("ID").Value.ToString(),
                                 NAME = task.Element("NAME").Value.ToString(),
-                                TASK_TYPE = Util.IsNumeric(task.Element("TASK_TYPE").Value.ToString()) ? (MT_TASK)Enum.Parse(typeof(MT_TASK), task.Element("TASK_TYPE").Value.ToString()) : MT_TASK.None,
+                                TASK_TYPE = Util.IsNumeric(task.Element("TASK_TYPE").Value.ToString()) ? (MT_TASK)Enum.Parse(typeof(MT_TASK), task.Element("TASK_TYPE").Value.ToString()) : MT_TASK.UNDEFINED,
                                 PATH_IN = task.Element("PATH_IN").Value.ToString(),
                                 PATH_OUT = task.Element("PATH_OUT").Value.ToString(),
                                 NEXT_TIME_ACTION = DateTime.ParseExact(task.Element("TIME").Value.ToString(), "yyyy-MM-dd HH:mm:ss,fff", CultureInfo.InvariantCulture),
-                                TASK_STATE = Util.IsNumeric(task.Element("STATE").Value.ToString()) ? (MT_TASK_STATE)Enum.Parse(typeof(MT_TASK_STATE), task.Element("STATE").Value.ToString()) : MT_TASK_STATE.DISABLED,
+                                TASK_STATE = Util.IsNumeric(task.Element("STATE").Value.ToString()) ? (MT_TASK_STATE)Enum.Parse(typeof(MT_TASK_STATE), task.Element("STATE").Value.ToString()) : MT_TASK_STATE.CANCEL,
                                 DAILY = task.Element("DAILY").Value.ToString() == "1" ? true : false,
                                 WEEKLY = task.Element("WEEKLY").Value.ToString() == "1" ? true : false,
                                 DESCRIPTION = task.Element("DESCRIPTION").Value.ToString(),
                                 FILE_FILTER = task.Element("FILTER").Value.ToString(),
-                                MT_TASK_GROUP = Util.IsNumeric(task.Element("TASK_GROOP").Value.ToString()) ? (MT_TASK_GROOP)Enum.Parse(typeof(MT_TASK_GROOP), task.Element("TASK_GROOP").Value.ToString()) : MT_TASK_GROOP.SYSTEM,
+                                MT_TASK_GROUP = Util.IsNumeric(task.Element("TASK_GROOP").Value.ToString()) ? (MT_TASK_GROOP)Enum.Parse(typeof(MT_TASK_GROOP), task.Element("TASK_GROOP").Value.ToString()) : MT_TASK_GROOP.UNDEFINED,
                                 SCRIPT_PATH = task.Element("PATH_SCRIPT").Value.ToString()
 
 
@@ -699,16 +699,16 @@ namespace TASK_MANAGER.Business_Logic.XML
                             {
                                 ID = task.Element("ID").Value.ToString(),
                                 NAME = task.Element("NAME").Value.ToString(),
-                                TASK_TYPE = Util.IsNumeric(task.Element("TASK_TYPE").Value.ToString()) ? (MT_TASK)Enum.Parse(typeof(MT_TASK), task.Element("TASK_TYPE").Value.ToString()) : MT_TASK.None,
+                                TASK_TYPE = Util.IsNumeric(task.Element("TASK_TYPE").Value.ToString()) ? (MT_TASK)Enum.Parse(typeof(MT_TASK), task.Element("TASK_TYPE").Value.ToString()) : MT_TASK.UNDEFINED,
                                 PATH_IN = task.Element("PATH_IN").Value.ToString(),
                                 PATH_OUT = task.Element("PATH_OUT").Value.ToString(),
                                 NEXT_TIME_ACTION = DateTime.ParseExact(task.Element("TIME").Value.ToString(), "yyyy-MM-dd HH:mm:ss,fff", CultureInfo.InvariantCulture),
-                                TASK_STATE = Util.IsNumeric(task.Element("STATE").Value.ToString()) ? (MT_TASK_STATE)Enum.Parse(typeof(MT_TASK_STATE), task.Element("STATE").Value.ToString()) : MT_TASK_STATE.DISABLED,
+                                TASK_STATE = Util.IsNumeric(task.Element("STATE").Value.ToString()) ? (MT_TASK_STATE)Enum.Parse(typeof(MT_TASK_STATE), task.Element("STATE").Value.ToString()) : MT_TASK_STATE.CANCEL,
                                 DAILY = task.Element("DAILY").Value.ToString() == "1" ? true : false,
                                 WEEKLY = task.Element("WEEKLY").Value.ToString() == "1" ? true : false,
                                 DESCRIPTION = task.Element("DESCRIPTION").Value.ToString(),
                                 FILE_FILTER = task.Element("FILTER").Value.ToString(),
-                                MT_TASK_GROUP = Util.IsNumeric(task.Element("TASK_GROOP").Value.ToString()) ? (MT_TASK_GROOP)Enum.Parse(typeof(MT_TASK_GROOP), task.Element("TASK_GROOP").Value.ToString()) : MT_TASK_GROOP.SYSTEM
+                                MT_TASK_GROUP = Util.IsNumeric(task.Element("TASK_GROOP").Value.ToString()) ? (MT_TASK_GROOP)Enum.Parse(typeof(MT_TASK_GROOP), task.Element("TASK_GROOP").Value.ToString()) : MT_TASK_GROOP.UNDEFINED
 
 
                             };

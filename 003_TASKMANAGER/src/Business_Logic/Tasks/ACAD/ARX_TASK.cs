@@ -1,3 +1,4 @@
+using SCRIPT_CREATER_TOOL;
 using System;
 using TASK_MANAGER.MT_Features;
 using TASK_MANAGER.Initialization;

@@ -1,3 +1,4 @@
+using SCRIPT_CREATER_TOOL;
 using System;
 using System.IO;
 using System.Windows;

@@ -6,7 +6,6 @@ using System.Windows;
 using System.Windows.Threading;
 using TASK_MANAGER.Initialization;
 using TASK_MANAGER.MT_Features;
-using TASK_MANAGER.Properties;
  
 #endregion
 
@@ -231,7 +230,7 @@ namespace TASK_MANAGER.Business_Logic.Tasks.ACAD
                 //------------
                 AcadSqriptCreater create_script = new AcadSqriptCreater();
                 //--------------
-                string templace = SCRIPT_CREATER_TOOL.Resource.mt_plt;
+                string templace = Resource.mt_plt;
 
                 string path_scr = create_script.CreateSCRFilePLTRes(file.FULL_PATH_DWG, file.ID, file.PATH_OUT,
                   page_setup, layout, task_name, device, templace,out sEx);

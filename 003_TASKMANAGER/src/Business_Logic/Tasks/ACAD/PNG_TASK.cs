@@ -6,7 +6,6 @@ using System.Windows;
 using System.Windows.Threading;
 using TASK_MANAGER.Initialization;
 using TASK_MANAGER.MT_Features;
-using TASK_MANAGER.Properties;
  
 #endregion
 
@@ -224,7 +223,7 @@ namespace TASK_MANAGER.Business_Logic.Tasks.ACAD
                 //------------
                 AcadSqriptCreater create_script = new AcadSqriptCreater();
                 //--------------
-                string templace = SCRIPT_CREATER_TOOL.Resource.MT_PNG;
+                string templace = Resource.MT_PNG;
                 string path_scr = create_script.CreateSCRFilePNGres(file.FULL_PATH_DWG, file.ID, file.PATH_OUT,
                   page_setup, layout, task_name, device, templace,out sEx);
                 if (!string.IsNullOrEmpty(sEx))

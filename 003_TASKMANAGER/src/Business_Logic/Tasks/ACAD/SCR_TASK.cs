@@ -6,7 +6,6 @@ using System.Windows;
 using System.Windows.Threading;
 using TASK_MANAGER.Initialization;
 using TASK_MANAGER.MT_Features;
-using TASK_MANAGER.Properties;
  
 #endregion
 
