@@ -100,29 +100,18 @@ namespace TASK_MANAGER.Tests
             Assert.DoesNotContain(all, t => t.ID == plot.ID || t.ID == app.ID || t.ID == script.ID || t.ID == copy.ID);
         }
 
-        [Fact]
-        public void AStoredTaskWithTextForNumbersFallsBackToUndefinedAndCancel()
+        /// <summary>Reads all tasks with one more TASK stored in a task file, then puts the file
+        /// back as it was.</summary>
+        private static MT_ListTyped<MT_TaskBatch> ReadWithStoredTask(string file, XElement task, out string sErr)
         {
-            string path = Path.Combine(Util.CurrentDir(), "Tasks", "MT_TASKS_COPY_FILES.xml");
+            string path = Path.Combine(Util.CurrentDir(), "Tasks", file);
             string before = File.ReadAllText(path);
             try
             {
                 XDocument doc = XDocument.Load(path);
-                doc.Root.Add(new XElement("TASK",
-                    new XElement("ID", "x1"), new XElement("TASK_GROOP", "copier"), new XElement("NAME", "x"),
-                    new XElement("TASK_TYPE", "copy"), new XElement("PATH_IN", ""), new XElement("PATH_OUT", ""),
-                    new XElement("TIME", "2026-12-13 07:30:15,250"), new XElement("DAILY", "1"), new XElement("WEEKLY", "0"),
-                    new XElement("STATE", "on"), new XElement("DESCRIPTION", ""), new XElement("FILTER", "")));
+                doc.Root.Add(task);
                 doc.Save(path);
-
-                string sErr;
-                var tasks = new ManXml().ReadTasksXML(out sErr);
-
-                Assert.Equal("", sErr);
-                MT_TaskBatch task = tasks.Single(t => t.ID == "x1");
-                Assert.Equal(MT_TASK.UNDEFINED, task.TASK_TYPE);
-                Assert.Equal(MT_TASK_GROOP.UNDEFINED, task.MT_TASK_GROUP);
-                Assert.Equal(MT_TASK_STATE.CANCEL, task.TASK_STATE);
+                return new ManXml().ReadTasksXML(out sErr);
             }
             finally
             {
@@ -131,27 +120,31 @@ namespace TASK_MANAGER.Tests
         }
 
         [Fact]
+        public void AStoredTaskWithTextForNumbersFallsBackToUndefinedAndCancel()
+        {
+            string sErr;
+            var tasks = ReadWithStoredTask("MT_TASKS_COPY_FILES.xml", new XElement("TASK",
+                new XElement("ID", "x1"), new XElement("TASK_GROOP", "copier"), new XElement("NAME", "x"),
+                new XElement("TASK_TYPE", "copy"), new XElement("PATH_IN", ""), new XElement("PATH_OUT", ""),
+                new XElement("TIME", "2026-12-13 07:30:15,250"), new XElement("DAILY", "1"), new XElement("WEEKLY", "0"),
+                new XElement("STATE", "on"), new XElement("DESCRIPTION", ""), new XElement("FILTER", "")), out sErr);
+
+            Assert.Equal("", sErr);
+            MT_TaskBatch task = tasks.Single(t => t.ID == "x1");
+            Assert.Equal(MT_TASK.UNDEFINED, task.TASK_TYPE);
+            Assert.Equal(MT_TASK_GROOP.UNDEFINED, task.MT_TASK_GROUP);
+            Assert.Equal(MT_TASK_STATE.CANCEL, task.TASK_STATE);
+        }
+
+        [Fact]
         public void AStoredTaskWithABadTimeIsReportedThroughSErr()
         {
-            string path = Path.Combine(Util.CurrentDir(), "Tasks", "MT_TASKS_ACAD_SCRIPT.xml");
-            string before = File.ReadAllText(path);
-            try
-            {
-                XDocument doc = XDocument.Load(path);
-                doc.Root.Add(new XElement("TASK", new XElement("ID", "x2"), new XElement("NAME", "x"),
-                    new XElement("TASK_TYPE", "10"), new XElement("PATH_IN", ""), new XElement("PATH_OUT", ""),
-                    new XElement("TIME", "13.12.2026")));
-                doc.Save(path);
+            string sErr;
+            ReadWithStoredTask("MT_TASKS_ACAD_SCRIPT.xml", new XElement("TASK", new XElement("ID", "x2"),
+                new XElement("NAME", "x"), new XElement("TASK_TYPE", "10"), new XElement("PATH_IN", ""),
+                new XElement("PATH_OUT", ""), new XElement("TIME", "13.12.2026")), out sErr);
 
-                string sErr;
-                new ManXml().ReadTasksXML(out sErr);
-
-                Assert.NotEqual("", sErr);
-            }
-            finally
-            {
-                File.WriteAllText(path, before);
-            }
+            Assert.NotEqual("", sErr);
         }
 
         [Theory]
