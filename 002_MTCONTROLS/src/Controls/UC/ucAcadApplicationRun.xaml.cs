@@ -109,6 +109,7 @@ namespace MT_CONTROLS.Controls.UC
             txtFileFilter.Text = curAppTask_.FILE_FILTER;
             cmbTaskType.SelectItem(curAppTask_.TASK_TYPE);
             txtPathIn.Text = curAppTask_.PATH_IN;
+            mt_timer.SetTime(curAppTask_.NEXT_TIME_ACTION);
             // Only DAILY is read here. Any value other than true unchecks Daily.
             if (curAppTask_.DAILY == true)
             {

@@ -99,6 +99,7 @@ namespace MT_CONTROLS.Controls.UC
             txtDescr.Text               = curScriptTask_.DESCRIPTION;
             txtFileFilter.Text          = curScriptTask_.FILE_FILTER;
             txtPathIn.Text              = curScriptTask_.PATH_IN;
+            mt_timer.SetTime(curScriptTask_.NEXT_TIME_ACTION);
             // Only the Daily option is set here. Save and Run treat anything other than a checked
             // Daily as weekly.
             if (curScriptTask_.DAILY)
