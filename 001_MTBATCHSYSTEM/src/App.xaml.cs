@@ -24,12 +24,14 @@ namespace MT_BATCH_SYSTEM
                // An icon kept in resources shows in the tray only once it is created.
                notifyIcon.ForceCreate(false);
                // Any error text reported by initialization is turned into an exception, so a
-               // failed init is discarded and startup goes on without stopping.
+               // failed init is shown to the user and startup goes on, which leaves Settings
+               // open to mend it.
                Init.InitMain(out _ERR_);
                 if (!string.IsNullOrEmpty(_ERR_)) throw new ArgumentException(_ERR_);
             }
-            catch (Exception)
+            catch (Exception ex)
             {
+                MessageBox.Show(ex.Message, Init.LICENSE_TITLE);
             }
         }
         protected override void OnExit(ExitEventArgs e)

@@ -7,8 +7,8 @@ namespace MT_BATCH_SYSTEM
     public class NotifyIconViewModel
     {
         /// <summary>
-        /// A new command object is built on each read. Its CanExecute is false while no MainWindow
-        /// is set, so the code that creates a window inside it only runs if CanExecute is skipped.
+        /// A new command object is built on each read. It can always run: it shows the hidden
+        /// window, and creates one first while no MainWindow is set.
         /// </summary>
         public ICommand ShowWindowCommand
         {
@@ -16,7 +16,6 @@ namespace MT_BATCH_SYSTEM
             {
                 return new DelegateCommand
                 {
-                    CanExecuteFunc = () => Application.Current.MainWindow != null,
                     CommandAction = () =>
                     {
                         if (Application.Current.MainWindow == null)
