@@ -59,11 +59,14 @@ namespace TASK_MANAGER.Tests
             plot.LAYOUT = "Layout1";
             plot.PLOT_DEVICE = "DWF6 ePlot";
             plot.Has3DDWF = 1;
+            plot.SHOW_CONSOLE = true;
             var app = Fill(new MT_TaskBatch_AcadApplic(), MT_TASK.LISP, MT_TASK_GROOP.ACAD_RUN_APPLIACTION);
             app.COMMAND = "(c:fix)";
             app.PATH_APPLICATION = @"C:\apps\fix.lsp";
+            app.SHOW_CONSOLE = true;
             var script = Fill(new MT_TaskBatch_AcadScript(), MT_TASK.SCR, MT_TASK_GROOP.ACAD_RUN_SCRIPT);
             script.SCRIPT_PATH = @"C:\scripts\purge.scr";
+            script.SHOW_CONSOLE = true;
             var copy = Fill(new MT_TaskBatch_CopyFiles(), MT_TASK.COPY_FILES, MT_TASK_GROOP.FILE_SYSTEM);
 
             xml.AdAcadPlotTaskXML(plot, out sErr); Assert.Equal("", sErr);
@@ -82,10 +85,14 @@ namespace TASK_MANAGER.Tests
             Assert.Equal("Layout1", readPlot.LAYOUT);
             Assert.Equal("DWF6 ePlot", readPlot.PLOT_DEVICE);
             Assert.Equal(1, readPlot.Has3DDWF);
+            Assert.True(readPlot.SHOW_CONSOLE);
             var readApp = (MT_TaskBatch_AcadApplic)all.Single(t => t.ID == app.ID);
             Assert.Equal(app.COMMAND, readApp.COMMAND);
             Assert.Equal(app.PATH_APPLICATION, readApp.PATH_APPLICATION);
-            Assert.Equal(script.SCRIPT_PATH, ((MT_TaskBatch_AcadScript)all.Single(t => t.ID == script.ID)).SCRIPT_PATH);
+            Assert.True(readApp.SHOW_CONSOLE);
+            var readScript = (MT_TaskBatch_AcadScript)all.Single(t => t.ID == script.ID);
+            Assert.Equal(script.SCRIPT_PATH, readScript.SCRIPT_PATH);
+            Assert.True(readScript.SHOW_CONSOLE);
             // The auto-complete names of the editors and the search box.
             Assert.Contains(app.NAME, ManXml.colTask.Cast<string>());
             Assert.Contains("A3", ManXml.colPagesetup.Cast<string>());

@@ -110,6 +110,7 @@ namespace MT_CONTROLS.Controls.UC
             cmbTaskType.SelectItem(curAppTask_.TASK_TYPE);
             txtPathIn.Text = curAppTask_.PATH_IN;
             mt_timer.SetTime(curAppTask_.NEXT_TIME_ACTION);
+            chkWindowShow.IsChecked = curAppTask_.SHOW_CONSOLE;
             // Only DAILY is read here. Any value other than true unchecks Daily.
             if (curAppTask_.DAILY == true)
             {
@@ -459,6 +460,7 @@ namespace MT_CONTROLS.Controls.UC
                     task_.DAILY = false;
                     task_.WEEKLY = true;
                 }
+                task_.SHOW_CONSOLE = chkWindowShow.IsChecked == true ? true : false;
                 task_.NEXT_TIME_ACTION = mt_timer.GetTime();
                 ManXml man_xml = new ManXml();
                 man_xml.RemoveAcadAppTaskXML(task_, out error_);

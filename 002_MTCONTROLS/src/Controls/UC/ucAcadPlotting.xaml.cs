@@ -95,6 +95,7 @@ namespace MT_CONTROLS.Controls.UC
             this.txtNameTask.AutoSuggestionList = ManXml.colTask;
             this.txtPagesetup.AutoSuggestionList = ManXml.colPagesetup;
             this.txtLayout.AutoSuggestionList = ManXml.colLayout;
+            this.txtDeviceTaskt.AutoSuggestionList = ManXml.colDevice;
             this.FillToolTips();
         }
         private void InitTask()
@@ -117,6 +118,7 @@ namespace MT_CONTROLS.Controls.UC
             this.txtPathOut.Text = this.curPublishTask_.PATH_OUT;
             this.mt_timer.SetTime(this.curPublishTask_.NEXT_TIME_ACTION);
             this.txtDeviceTaskt.Text = this.curPublishTask_.PLOT_DEVICE;
+            this.chkWindowShow.IsChecked = this.curPublishTask_.SHOW_CONSOLE;
             // Clearing optDaily leaves neither radio button checked; save and test run then store
             // the task as weekly, because they test only optDaily.
             if (this.curPublishTask_.DAILY == true)
@@ -441,6 +443,7 @@ namespace MT_CONTROLS.Controls.UC
                     task_.DAILY = false;
                     task_.WEEKLY = true;
                 }
+                task_.SHOW_CONSOLE = this.chkWindowShow.IsChecked == true ? true : false;
                 task_.NEXT_TIME_ACTION = mt_timer.GetTime();
                 ManXml xml_ = new ManXml();
                 xml_.RemoveAcadPlotTaskXML(task_, out MSG);

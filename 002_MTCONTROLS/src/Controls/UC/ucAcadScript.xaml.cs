@@ -100,6 +100,7 @@ namespace MT_CONTROLS.Controls.UC
             txtFileFilter.Text          = curScriptTask_.FILE_FILTER;
             txtPathIn.Text              = curScriptTask_.PATH_IN;
             mt_timer.SetTime(curScriptTask_.NEXT_TIME_ACTION);
+            chkWindowShow.IsChecked     = curScriptTask_.SHOW_CONSOLE;
             // Only the Daily option is set here. Save and Run treat anything other than a checked
             // Daily as weekly.
             if (curScriptTask_.DAILY)
@@ -276,7 +277,6 @@ namespace MT_CONTROLS.Controls.UC
                     task.DAILY              = false;
                     task.WEEKLY             = true;
                 }
-                // Run is the only place the console flag is copied into the task.
                 task.SHOW_CONSOLE= chkWindowShow.IsChecked == true ? true : false;
                 task.NEXT_TIME_ACTION = mt_timer.GetTime();
                 // Remove runs before add, so a failure while removing stops before anything is
@@ -351,6 +351,7 @@ namespace MT_CONTROLS.Controls.UC
                     task.DAILY              = false;
                     task.WEEKLY             = true;
                 }
+                task.SHOW_CONSOLE           = chkWindowShow.IsChecked == true ? true : false;
                 task.NEXT_TIME_ACTION       = mt_timer.GetTime();
                 ManXml mxml                 = new ManXml();
                 //remove if exist same

@@ -15,7 +15,7 @@ namespace MT_CONTROLS.Controls.UC
         public event RoutedEventHandler clkTaskEdit;
         /// <summary>
         /// The getter needs the grid's DataContext to be a MainWindowViewModel whose Tasks source
-        /// is an MT_ListTyped&lt;MT_TaskBatch&gt;. Otherwise vm or the result is null.
+        /// is an MT_ListTyped&lt;MT_TaskBatch&gt;. Otherwise the result is null.
         /// </summary>
         public MT_ListTyped<MT_TaskBatch> TaskCollection
         {
@@ -24,7 +24,8 @@ namespace MT_CONTROLS.Controls.UC
                 MT_ListTyped<MT_TaskBatch> tasks = null;
                 object value = this.selectedCellsGrid.DataContext;
                 MainWindowViewModel vm = (value as MainWindowViewModel);
-                tasks = (vm.Tasks.SourceCollection as MT_ListTyped<MT_TaskBatch>);
+                if (vm != null)
+                    tasks = (vm.Tasks.SourceCollection as MT_ListTyped<MT_TaskBatch>);
                 return tasks;
             }
             set

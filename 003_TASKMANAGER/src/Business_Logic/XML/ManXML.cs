@@ -200,6 +200,9 @@ namespace TASK_MANAGER.Business_Logic.XML
                             PLOT_DEVICE = task.Element("DEVICE").Value.ToString(),
                             DESCRIPTION = task.Element("DESCRIPTION").Value.ToString(),
                             FILE_FILTER = task.Element("FILTER").Value.ToString(),
+                            // A TASK saved before the console flag was stored has no CONSOLE and
+                            // reads as off.
+                            SHOW_CONSOLE = (string)task.Element("CONSOLE") == "1",
                             MT_TASK_GROUP = Util.IsNumeric(task.Element("TASK_GROOP").Value.ToString()) ? (MT_TASK_GROOP)Enum.Parse(typeof(MT_TASK_GROOP), task.Element("TASK_GROOP").Value.ToString()) : MT_TASK_GROOP.UNDEFINED
 
                         };
@@ -294,7 +297,8 @@ namespace TASK_MANAGER.Business_Logic.XML
                                         new XElement("THREED", task.Has3DDWF),
                                         new XElement("DEVICE", task.PLOT_DEVICE),
                                         new XElement("DESCRIPTION", task.DESCRIPTION),
-                                        new XElement("FILTER", task.FILE_FILTER)
+                                        new XElement("FILTER", task.FILE_FILTER),
+                                        new XElement("CONSOLE", task.SHOW_CONSOLE ? 1 : 0)
                                         
                                         )
                              );
@@ -384,7 +388,8 @@ namespace TASK_MANAGER.Business_Logic.XML
                                 FILE_FILTER = task.Element("FILTER").Value.ToString(),
                                 MT_TASK_GROUP = Util.IsNumeric(task.Element("TASK_GROOP").Value.ToString()) ? (MT_TASK_GROOP)Enum.Parse(typeof(MT_TASK_GROOP), task.Element("TASK_GROOP").Value.ToString()) : MT_TASK_GROOP.UNDEFINED,
                                 COMMAND = task.Element("COMMAND").Value.ToString(),
-                                PATH_APPLICATION = task.Element("PATH_APPLICATION").Value.ToString()
+                                PATH_APPLICATION = task.Element("PATH_APPLICATION").Value.ToString(),
+                                SHOW_CONSOLE = (string)task.Element("CONSOLE") == "1"
 
                             };
 
@@ -458,7 +463,8 @@ namespace TASK_MANAGER.Business_Logic.XML
                                         new XElement("DESCRIPTION", task.DESCRIPTION),
                                         new XElement("FILTER", task.FILE_FILTER),
                                         new XElement("COMMAND", task.COMMAND),
-                                        new XElement("PATH_APPLICATION", task.PATH_APPLICATION)
+                                        new XElement("PATH_APPLICATION", task.PATH_APPLICATION),
+                                        new XElement("CONSOLE", task.SHOW_CONSOLE ? 1 : 0)
                                         )
                              );
 
@@ -547,7 +553,8 @@ namespace TASK_MANAGER.Business_Logic.XML
                                 DESCRIPTION = task.Element("DESCRIPTION").Value.ToString(),
                                 FILE_FILTER = task.Element("FILTER").Value.ToString(),
                                 MT_TASK_GROUP = Util.IsNumeric(task.Element("TASK_GROOP").Value.ToString()) ? (MT_TASK_GROOP)Enum.Parse(typeof(MT_TASK_GROOP), task.Element("TASK_GROOP").Value.ToString()) : MT_TASK_GROOP.UNDEFINED,
-                                SCRIPT_PATH = task.Element("PATH_SCRIPT").Value.ToString()
+                                SCRIPT_PATH = task.Element("PATH_SCRIPT").Value.ToString(),
+                                SHOW_CONSOLE = (string)task.Element("CONSOLE") == "1"
 
 
                             };
@@ -621,7 +628,8 @@ namespace TASK_MANAGER.Business_Logic.XML
                                         new XElement("STATE", (int)task.TASK_STATE),
                                         new XElement("DESCRIPTION", task.DESCRIPTION),
                                         new XElement("FILTER", task.FILE_FILTER),
-                                        new XElement("PATH_SCRIPT", task.SCRIPT_PATH)
+                                        new XElement("PATH_SCRIPT", task.SCRIPT_PATH),
+                                        new XElement("CONSOLE", task.SHOW_CONSOLE ? 1 : 0)
                                         )
                              );
 
