@@ -1,7 +1,9 @@
 using System;
 using System.IO;
+using System.Linq;
 using System.Security;
 using System.Security.Cryptography;
+using System.Text;
 using TASK_MANAGER.Business_Logic.XML;
 using TASK_MANAGER.Initialization;
 using TASK_MANAGER.melvavex.Security;
@@ -46,6 +48,21 @@ namespace TASK_MANAGER.Tests
             using (var rsa = new RSACryptoServiceProvider(1024))
                 otherKey = rsa.ToXmlString(false);
             Assert.Throws<SecurityException>(() => LicenseAuthorization.ValidateLicense(lic, otherKey, is_dialog: true, user: "someone"));
+        }
+
+        [Fact]
+        public void TheSerializerReadsBackTheTextItsStringSaveGives()
+        {
+            var lic = new License { LicenseTerms = "<terms><user>Пётр</user></terms>", Signature = "c2ln" };
+            Type serializer = typeof(License).Assembly.GetType("TASK_MANAGER.melvavex.ReadWrite.Serializer");
+            var save = serializer.GetMethods().Single(m => m.Name == "Save" && m.GetParameters().Last().ParameterType == typeof(Encoding));
+            var load = serializer.GetMethods().Single(m => m.Name == "Load" && m.GetParameters()[0].ParameterType == typeof(string));
+
+            string text = (string)save.MakeGenericMethod(typeof(License)).Invoke(null, new object[] { lic, Encoding.UTF8 });
+            var back = (License)load.MakeGenericMethod(typeof(License)).Invoke(null, new object[] { text });
+
+            Assert.Equal(lic.LicenseTerms, back.LicenseTerms);
+            Assert.Equal(lic.Signature, back.Signature);
         }
     }
 }

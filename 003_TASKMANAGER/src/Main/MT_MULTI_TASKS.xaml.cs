@@ -110,8 +110,9 @@ namespace TASK_MANAGER.Main
                 // Иницализация массива Thread
                 if (TasksThreads == null)
                 {
-                    // Sized once from the list held at first start and kept until the stop path
-                    // clears it. Slot i holds the thread of task i.
+                    // Sized from the list held at first start, grown in the loop when a longer
+                    // list replaces it, and kept until the stop path clears it. Slot i holds the
+                    // thread of task i.
                     TasksThreads = new Thread[colTasks.Count];
                 }
 
@@ -127,6 +128,13 @@ namespace TASK_MANAGER.Main
                         // Проверить Лимит текущих задач
                         if (!Initialization.Init.IsAllow() && i > Initialization.Init.DEMO_PROCESS_TASK - 1)
                             continue;
+
+                        // Main_Proccess may have handed over a longer list since the array was
+                        // sized; it grows and keeps the threads it holds.
+                        if (i >= TasksThreads.Length)
+                        {
+                            Array.Resize(ref TasksThreads, colTasks.Count);
+                        }
 
                         // Проверить НЕ ЗАНЯТ ли ПОТОК
                         if (TasksThreads[i] != null && TasksThreads[i].ThreadState == ThreadState.Running)
@@ -211,8 +219,11 @@ namespace TASK_MANAGER.Main
                             TasksThreads = null;
 
                             // Прервать рабочий процесс
-                            MainThread.Abort();
+                            // The field is cleared before this thread aborts itself, as nothing
+                            // after the abort runs; the next Main_Proccess call then starts anew.
+                            Thread main_thread = MainThread;
                             MainThread = null;
+                            main_thread.Abort();
 
                             // Принудительно выгрузить мусор
                             GC.Collect();
@@ -254,8 +265,8 @@ namespace TASK_MANAGER.Main
 
         /// <summary>
         /// Status 1 marks a one-off run from MakeTaskSingle and 0 a scheduled run. Only status 1
-        /// clears is_running and shows a result message. Any exception is swallowed, leaving the
-        /// task state as it was.
+        /// clears is_running and shows a result message. An exception marks the task as ERROR,
+        /// clears is_running for status 1 and is shown to the user.
         /// </summary>
         private static void MakeTask(MT_TaskBatch task, int i, int status)
         {
@@ -322,8 +333,14 @@ namespace TASK_MANAGER.Main
                     MessageBox.Show("The task has not finished... ", Init.LICENSE_TITLE);
                 }
             }
-            catch (Exception)
+            catch (Exception exc)
             {
+                task.TASK_STATE = MT_TASK_STATE.ERROR;
+                if (status == 1)
+                {
+                    is_running = false;
+                }
+                MessageBox.Show(exc.Message, Init.LICENSE_TITLE);
             }
         }
 

@@ -67,9 +67,9 @@ namespace TASK_MANAGER.melvavex.ReadWrite
 
         public static T Load<T>(string data)
         {
-            // The string is turned into ASCII bytes first, so any character outside ASCII becomes
-            // '?' before parsing.
-            return Load<T>(Encoding.ASCII.GetBytes(data));
+            // The string is turned into UTF-8 bytes first, the encoding the serializer writes, so
+            // text outside ASCII is read back as it was.
+            return Load<T>(Encoding.UTF8.GetBytes(data));
         }
     }
 }

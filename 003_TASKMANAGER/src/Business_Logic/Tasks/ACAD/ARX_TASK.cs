@@ -155,6 +155,7 @@ namespace TASK_MANAGER.Business_Logic.Tasks.ACAD
             catch (Exception ex)
             {
                 sEx = ex.Message;
+                success = false;
             }
             return success;
         }

@@ -160,6 +160,7 @@ namespace TASK_MANAGER.Business_Logic.Tasks.ACAD
             catch (Exception exc)
             {
                 sEx = exc.Message;
+                state = false;
             }
 
             return state;

@@ -161,6 +161,7 @@ namespace TASK_MANAGER.Business_Logic.Tasks.ACAD
             catch (Exception exc)
             {
                 sEx = exc.Message;
+                state = false;
             }
 
             return state;

@@ -199,6 +199,7 @@ namespace TASK_MANAGER.Business_Logic.Tasks.ACAD
             catch (Exception ex)
             {
                 sEx = ex.Message;
+                resultAll = false;
             }
             return resultAll;
         }

@@ -193,6 +193,7 @@ namespace TASK_MANAGER.Business_Logic.Tasks.ACAD
             catch (Exception ex)
             {
                 sEx = ex.Message;
+                resultAll = false;
             }
             return resultAll;
         }

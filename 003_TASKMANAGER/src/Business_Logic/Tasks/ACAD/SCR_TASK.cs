@@ -194,6 +194,7 @@ namespace TASK_MANAGER.Business_Logic.Tasks.ACAD
             catch (Exception ex)
             {
                 sEx = ex.Message;
+                resultAll = false;
             }
             return resultAll;
         }

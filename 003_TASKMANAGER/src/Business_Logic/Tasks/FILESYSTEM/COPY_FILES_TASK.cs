@@ -119,9 +119,19 @@ namespace TASK_MANAGER.Business_Logic.Tasks.FILESYSTEM
 
                     System.IO.FileInfo old_file = new System.IO.FileInfo(System.IO.Path.Combine(task.PATH_IN, colFiles[i].NAME));
                     string new_dir = System.IO.Path.Combine(task.PATH_OUT, old_file.Name);
-                    old_file.CopyTo(new_dir, true);
+                    // A file that fails to copy is counted as an error, and the batch goes on.
+                    try
+                    {
+                        old_file.CopyTo(new_dir, true);
 
-                    count_correct++;
+                        count_correct++;
+                    }
+                    catch (Exception)
+                    {
+                        count_errors++;
+                        errors += colFiles[i].NAME + ";";
+                        success = false;
+                    }
                     
 
                     ballon.Dispatcher.Invoke(new Action(() =>
@@ -137,6 +147,7 @@ namespace TASK_MANAGER.Business_Logic.Tasks.FILESYSTEM
             catch (Exception ex)
             {
                 sEx = ex.Message;
+                success = false;
             }
             return success;
         }
